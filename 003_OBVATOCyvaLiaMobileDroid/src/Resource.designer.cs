@@ -1,0 +1,16 @@
+#pragma warning disable 1591
+
+namespace OBVATO.CyvaLia.Mobile.Droid {
+	
+	
+	/// <summary>
+	///  Clase utilitaria que mantiene los miembros estáticos para todos los recursos incluidos
+	/// </summary>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
+	public partial class Resource {
+		static Resource() {
+			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+		}
+	}
+}
+#pragma warning restore 1591
