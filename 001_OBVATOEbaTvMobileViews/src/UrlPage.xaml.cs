@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using App = OBVATO.CyvaLia.Mobile.App;
 
 namespace OBVATO.EbaTv.Mobile.Views
 {

@@ -21,8 +21,8 @@ namespace OBVATO.CyvaLia.Mobile
         /// Built in ConfigurarMasterMenu; the menu view model is created first because the page
         /// constructor takes it.
         /// </summary>
-        private PrincipalMasterDetailsPage principalMaster;
-        private MasterMenuViewModel masterMenu;
+        private MainFlyoutPage principalMaster;
+        private MenuViewModel masterMenu;
         /// <summary>
         /// Assigned in ShowLoadingScreen before ConfigurarMasterMenu runs, which reads IsActive
         /// from it.
@@ -262,21 +262,28 @@ namespace OBVATO.CyvaLia.Mobile
         private async void ConfigurarMasterMenu()
         {
 
-            masterMenu = new MasterMenuViewModel();
+            masterMenu = new MenuViewModel();
 
-            principalMaster = new PrincipalMasterDetailsPage(masterMenu);
+            principalMaster = new MainFlyoutPage(masterMenu);
             
-            masterMenu.CargarAppIcono();
-            masterMenu.CargarMenu();
+            masterMenu.LoadMenuOptions();
             
-            // The delay applies only while the splash is active, so the PDF load starts at once
+            // The delay applies only while the splash is active, so the flyout replaces it at once
             // otherwise.
             if (vgvm_splashScreen.IsActive)
             {
                 await GlobalServices.SplashScreenDelay();
             }
 
-            await principalMaster.LoadPdfDocuments();
+            MainPage = principalMaster;
+        }
+
+        /// <summary>
+        /// The page that back leads to from the app's pages: the home page the flyout builds.
+        /// </summary>
+        public static Page GetHomePage()
+        {
+            return MainFlyoutPage.CargarPaginaInicio();
         }
 
         #endregion "Master Menu"

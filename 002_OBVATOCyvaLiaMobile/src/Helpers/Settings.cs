@@ -132,5 +132,21 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
             }
         }
 
+        /// <summary>
+        /// Constante que identifica la llave que se utiliza para guardar la dirección raíz del api
+        /// </summary>
+        private const string cgs_SettingsApiUrl = "settings_apiUrl";
+        public static string SettingsApiUrl
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(cgs_SettingsApiUrl, "https://api.league-service.example");
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(cgs_SettingsApiUrl, value);
+            }
+        }
+
     }
 }

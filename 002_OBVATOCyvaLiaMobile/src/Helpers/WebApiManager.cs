@@ -21,12 +21,12 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
         /// <summary>
         /// URL de autenticación y generación de tokens
         /// </summary>
-        private const string cgs_RestAuthenticateUrl = "https://api.league-service.example/token";
+        private static string cgs_RestAuthenticateUrl => Settings.SettingsApiUrl + "/token";
 
         /// <summary>
         /// URL del api
         /// </summary>
-        private const string cgs_RestApiUrl = "https://api.league-service.example/api";
+        private static string cgs_RestApiUrl => Settings.SettingsApiUrl + "/api";
 
         /// <summary>
         /// Mensaje en caso de que al realizar un llamado, el api no regrese ninguna respuesta

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using CarouselView.FormsPlugin.Abstractions;
-using OBVATO.CyvaLia.Mobile.Model.Common;
 using OBVATO.CyvaLia.Mobile.Helpers;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
@@ -73,7 +72,7 @@ namespace OBVATO.CyvaLia.Mobile.View
             cvc_bannerSuperior.SetBinding(CarouselViewControl.ItemsSourceProperty, "BannerSuperiorList");
 
             var bannerTemplate = new DataTemplate();
-            var bannerTemplateLoader = new w
+            var bannerTemplateLoader = new BannerItemTemplate
             {
                 parentValues = new object[] { bannerTemplate, cvc_bannerSuperior, bannerLayout, rootGrid, this },
                 root = this
@@ -170,14 +169,15 @@ namespace OBVATO.CyvaLia.Mobile.View
             };
 
             var shadedColor = Color.FromRgb(239, 239, 239);
-            agendaLayout.Children.Add(CreateAgendaDay(1, 3, shadedColor));
-            agendaLayout.Children.Add(CreateAgendaDay(2, 2, Color.White));
-            agendaLayout.Children.Add(CreateAgendaDay(3, 3, shadedColor));
+            agendaLayout.Children.Add(CreateAgendaDay(1, 2, shadedColor));
+            agendaLayout.Children.Add(CreateAgendaDay(2, 3, Color.White));
+            agendaLayout.Children.Add(CreateAgendaDay(3, 2, shadedColor));
             agendaLayout.Children.Add(CreateAgendaDay(4, 2, Color.White));
-            agendaLayout.Children.Add(CreateAgendaDay(5, 1, shadedColor));
-            agendaLayout.Children.Add(CreateAgendaDay(6, 3, Color.White));
+            agendaLayout.Children.Add(CreateAgendaDay(5, 2, shadedColor));
+            agendaLayout.Children.Add(CreateAgendaDay(6, 1, Color.White));
             agendaLayout.Children.Add(CreateAgendaDay(7, 3, shadedColor));
-            agendaLayout.Children.Add(CreateAgendaDay(8, 2, Color.White));
+            agendaLayout.Children.Add(CreateAgendaDay(8, 3, Color.White));
+            agendaLayout.Children.Add(CreateAgendaDay(9, 2, shadedColor));
 
             agendaScroll.Content = agendaLayout;
             contentLayout.Children.Add(agendaScroll);
@@ -216,8 +216,8 @@ namespace OBVATO.CyvaLia.Mobile.View
         }
 
         /// <summary>
-        /// Reads keys "Agenda-Day{day}" and "Agenda-Day{day}-L1" through "-L{lineCount}"; day 3
-        /// with lineCount 3 reads Agenda-Day3-L1 to -L3, so each count must match the lines present
+        /// Reads keys "Agenda-Day{day}" and "Agenda-Day{day}-L1" through "-L{lineCount}"; day 7
+        /// with lineCount 3 reads Agenda-Day7-L1 to -L3, so each count must match the lines present
         /// in the resources.
         /// </summary>
         private static StackLayout CreateAgendaDay(int day, int lineCount, Color backgroundColor)

@@ -12,7 +12,12 @@ namespace OBVATO.CyvaLia.Mobile.View {
 			this.cvc_bannerSuperior = this.FindByName<CarouselViewControl>(cgs_cvcBannerSuperior);
 		}
 
+		private CarouselViewControl cvc_bannerSuperior;
+
 		private sealed class BannerItemTemplate {
+			internal object[] parentValues;
+			internal AgendaPage root;
+
 			internal object LoadDataTemplate() {
 				var image = new Image {
 					Aspect = Aspect.Fill,

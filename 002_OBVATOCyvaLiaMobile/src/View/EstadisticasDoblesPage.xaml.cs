@@ -40,7 +40,7 @@ namespace OBVATO.CyvaLia.Mobile.View
             InitializeComponent();
             Padding = new Thickness(0, App.PaddingTop, 0, App.PaddingBottom);
             NavigationPage.SetHasNavigationBar(this, false);
-            BackgroundColor = ConfigurationColor.MenuBodyBackgroundColor;
+            BackgroundColor = Color.FromHex(ConfigurationColor.MenuBodyBackgroundColor);
             SetValue(NavigationPage.BarTextColorProperty, Color.White);
         }
         #endregion
@@ -142,7 +142,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         protected override bool OnBackButtonPressed()
         {
-            ((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero);
+            ((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdGenero, vgby_IdCategoria);
             return true;
         }
 

@@ -318,6 +318,7 @@ namespace OBVATO.CyvaLia.Mobile.View
                     // The winner row spans the name, separator and name columns, so it is centred
                     // under the whole match.
                     Grid.SetColumnSpan(stack, 3);
+                    rowCount++;
                 }
             }
 
@@ -326,11 +327,11 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         /// <summary>
         /// Returning true suppresses the default navigation pop. Back goes to the event list by
-        /// replacing the flyout Detail with the same tournament, category and gender.
+        /// replacing the flyout Detail with the same tournament, gender and category.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            ((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero);
+            ((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdGenero, vgby_IdCategoria);
             return true;
         }
     }

@@ -120,7 +120,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 
 		protected override bool OnBackButtonPressed()
 		{
-			((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero);
+			((FlyoutPage)Application.Current.MainPage).Detail = new EventosPage(vgi_IdTorneo, vgby_IdGenero, vgby_IdCategoria);
 			// Returning true cancels the default back navigation. The event list replaces the
 			// flyout's Detail page instead.
 			return true;

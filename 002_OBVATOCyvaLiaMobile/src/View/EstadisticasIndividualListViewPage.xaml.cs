@@ -159,8 +159,8 @@ namespace OBVATO.CyvaLia.Mobile.View
         {
             // Navigate...
             ((FlyoutPage)App.Current.MainPage).Detail = new EventosPage(this.vgi_IdTorneo,
-                                                                        this.vgby_IdCategoria,
-                                                                        this.vgby_IdGenero);
+                                                                        this.vgby_IdGenero,
+                                                                        this.vgby_IdCategoria);
 
             // Returning true stops the platform's default back handling.
             return true;

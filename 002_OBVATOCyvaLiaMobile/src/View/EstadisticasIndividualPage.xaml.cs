@@ -304,13 +304,13 @@ namespace OBVATO.CyvaLia.Mobile.View
         
         /// <summary>
         /// Returning true consumes the hardware back button. Instead of popping a page, the flyout
-        /// detail is replaced with the event list for the same tournament, category and gender. The
+        /// detail is replaced with the event list for the same tournament, gender and category. The
         /// cast requires MainPage to be a FlyoutPage.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
             FlyoutPage lfp_master = (FlyoutPage)Application.Current.MainPage;
-            lfp_master.Detail = new EventosPage(vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero);
+            lfp_master.Detail = new EventosPage(vgi_IdTorneo, vgby_IdGenero, vgby_IdCategoria);
             return true;
         }        
     }

@@ -87,6 +87,18 @@ namespace OBVATO.CyvaLia.Mobile.View
         #endregion
 
         #region PRIVATE EVENTS
+        private void EstadisticaList_ItemAppearing(object sender, ItemVisibilityEventArgs e)
+        {
+            // Each page brings groups, so the next page is asked for once the header of one of the
+            // last two groups appears, as the other paged lists do with their last two rows.
+            var index = vgvm_viewModel.GroupedList.IndexOf(e.Item as Model.GroupedEstadisticasLineaAltaModel);
+
+            if (vgvm_viewModel.GroupedList.Count - 2 <= index)
+            {
+                vgvm_viewModel.AddNextPageData();
+            }
+        }
+
         private void OnEstadisticaSelected(object sender, SelectedItemChangedEventArgs e)
         {
             ListView list = (ListView)sender;

@@ -115,11 +115,11 @@ namespace OBVATO.CyvaLia.Mobile.View
                 {
                     flyout.Detail = new EstadisticasIndividualListViewPage(vgi_IdTorneo, evento.IdEvento, vgby_IdCategoria, vgby_IdGenero, evento.Nombre);
                 }
-                else if (evento.IdTipoClasificacion == TipoClasificacion.Dobles)
+                else if (evento.IdTipoClasificacion == TipoClasificacion.Parejas)
                 {
                     flyout.Detail = new EstadisticasDoblesPage(vgi_IdTorneo, evento.IdEvento, vgby_IdCategoria, vgby_IdGenero, evento.Nombre);
                 }
-                else if (evento.IdTipoClasificacion == TipoClasificacion.Equipo)
+                else if (evento.IdTipoClasificacion == TipoClasificacion.Rquipos)
                 {
                     flyout.Detail = new EstadisticasEquiposPage(vgi_IdTorneo, evento.IdEvento, vgby_IdCategoria, vgby_IdGenero, evento.Nombre);
                 }

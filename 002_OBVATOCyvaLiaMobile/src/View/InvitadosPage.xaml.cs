@@ -26,6 +26,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         public InvitadosPage()
         {
             InitializeComponent();
+            this.FindByName<CarouselViewControl>(cgs_cvcBannerSuperior).ItemTemplate = CrearPlantillaBanner();
             this.Padding = new Thickness(0, App.PaddingTop, 0, App.PaddingBottom);
             NavigationPage.SetHasNavigationBar(this, false);
             this.SetValue(VisualElement.BackgroundColorProperty, ConfigurationColor.MenuBodyBackgroundColor);

@@ -1,11 +1,11 @@
 using OBVATO.CyvaLia.Mobile.Helpers;
+using OBVATO.CyvaLia.Mobile.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace OBVATO.CyvaLia.Mobile.View
 
 {
-    [XamlFilePath("View/MainFlyoutPage.xaml")]
     public partial class MainFlyoutPage : FlyoutPage
     {
         public MainFlyoutPage()
@@ -18,6 +18,13 @@ namespace OBVATO.CyvaLia.Mobile.View
             this.SetValue(NavigationPage.BarTextColorProperty, Color.White);
            
         }
+        /// <summary>
+        /// The menu shows the view model that App keeps, so App can reload its options.
+        /// </summary>
+        public MainFlyoutPage(MenuViewModel pvm_menu) : this()
+        {
+            masterPage.BindingContext = pvm_menu;
+        }
         public void ShowMessage(string pls_message, string pls_title, string pls_button)
         {
             // Alerts must be raised on the UI thread, so callers on any thread can use this; it
@@ -27,7 +34,7 @@ namespace OBVATO.CyvaLia.Mobile.View
                 DisplayAlert(pls_message, pls_title, pls_button);
             });
         }
-        private void CargarPaginaInicio()
+        public static Page CargarPaginaInicio()
         {
             NavigationPage paginaOpcion = new NavigationPage();
             paginaOpcion = new NavigationPage(new PrincipalPage())
@@ -37,8 +44,8 @@ namespace OBVATO.CyvaLia.Mobile.View
                 BarTextColor = Color.White
             };
 
-            // Replacing Detail drops the invitation page and its whole navigation stack.
-            Detail = paginaOpcion;
+            // Callers put it in Detail, which drops the current page and its whole navigation stack.
+            return paginaOpcion;
         }
     }
 }

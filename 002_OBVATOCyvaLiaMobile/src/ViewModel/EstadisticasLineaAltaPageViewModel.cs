@@ -129,16 +129,16 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                 OnPropertyChanged("GroupedList");
                                 FemeninoRegularList = new ObservableCollection<EstadisticasLineaAltaDetalleModel>();
                                 // FirstOrDefault returns null when the page has no row for gender
-                                // 1 and category 1, and reading DetalleList from it then throws.
-                                vol_response.Data.Where(x => x.IdGenero.Equals(1) && x.IdCategoria.Equals(1)).FirstOrDefault().DetalleList.ForEach(x =>
+                                // 1 and category 1, as on the later pages; the list then stays empty.
+                                vol_response.Data.Where(x => x.IdGenero.Equals(1) && x.IdCategoria.Equals(1)).FirstOrDefault()?.DetalleList.ForEach(x =>
                                 {
                                     FemeninoRegularList.Add(x);
                                 });
                                 OnPropertyChanged("FemeninoRegularList");
-                                // Same lookup for gender 1 and category 2, with the same need for
-                                // that row on every page.
+                                // Same lookup for gender 1 and category 2, empty when the page has
+                                // no such row.
                                 FemeninoSeniorList = new ObservableCollection<EstadisticasLineaAltaDetalleModel>();
-                                vol_response.Data.Where(x => x.IdGenero.Equals(1) && x.IdCategoria.Equals(2)).FirstOrDefault().DetalleList.ForEach(x =>
+                                vol_response.Data.Where(x => x.IdGenero.Equals(1) && x.IdCategoria.Equals(2)).FirstOrDefault()?.DetalleList.ForEach(x =>
                                 { 
                                     FemeninoSeniorList.Add(x);
                                 });

@@ -75,6 +75,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 await Application.Current.MainPage.DisplayAlert(ResourceHelper.GetResource("Informacion"),
                                                                     ResourceHelper.GetResource("IdiomaCambiadoCorrectamente"),
                                                                     ResourceHelper.GetResource("Aceptar"));
+                ((MenuViewModel)((FlyoutPage)Application.Current.MainPage).Flyout.BindingContext).LoadMenuOptions();
                 //Redirect
                 ((FlyoutPage)Application.Current.MainPage).Detail = new InvitacionPage();
             }

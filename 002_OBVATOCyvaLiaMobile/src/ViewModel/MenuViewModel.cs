@@ -12,7 +12,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
     /// </summary>
     public class MenuViewModel:BaseViewModel
     {
-        const string cgs_MenuModelList = "MenuModelList";
+        const string cgs_MenuModelList = "MenuOptionModelList";
         const string cgs_TituloGrupo = "TituloGrupo";
         private ObservableCollection<MenuModel> _menuOptionModelList;
 
@@ -88,8 +88,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             set
             {
                 _menuOptionModelList = value;
-                // The name passed here must stay "MenuModelList", or bindings to
-                // MenuOptionModelList get no change notice.
+                // The name passed here must be the property's, "MenuOptionModelList", or bindings
+                // to it get no change notice.
                 OnPropertyChanged(cgs_MenuModelList);
             }
         }

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace OBVATO.CyvaLia.Mobile.Model
+{
+    /// <summary>
+    /// Turnos de un día para un género y una categoría; IdTipoClasificacion 1 es individual.
+    /// </summary>
+    public class TurnosGenericoModel
+    {
+        public byte IdTipoClasificacion { get; set; }
+        public string EventoNombre { get; set; }
+        public List<TurnosGenericoDetalleModel> DetalleList { get; set; }
+    }
+
+    /// <summary>
+    /// Fila de turnos: en individual Campo1 es el jugador; en equipos, el equipo y Campo2 el
+    /// jugador. Campo3 es el turno.
+    /// </summary>
+    public class TurnosGenericoDetalleModel : BaseModel
+    {
+        public string Campo1 { get; set; }
+        public string Campo2 { get; set; }
+        public string Campo3 { get; set; }
+        public string UrlImagenPais { get; set; }
+    }
+}

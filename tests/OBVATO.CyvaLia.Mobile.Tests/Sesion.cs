@@ -1,0 +1,85 @@
+using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Builder;
+using OBVATO.CyvaLia.Host;
+using OBVATO.CyvaLia.Mobile.Helpers;
+using OBVATO.CyvaLia.Mobile.Helpers.Constants;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace OBVATO.CyvaLia.Mobile.Tests
+{
+    /// <summary>
+    /// The stand-in league server, started once on a free loopback port for the whole run.
+    /// </summary>
+    public sealed class ServidorFixture : IDisposable
+    {
+        private readonly WebApplication vgo_servidor;
+
+        public ServidorFixture()
+        {
+            vgo_servidor = ServidorLiga.Crear("http://127.0.0.1:0", Path.Combine(AppContext.BaseDirectory, "liga.json"), ApiConstantes.cgs_Usuario, ApiConstantes.cgs_Clave);
+            vgo_servidor.StartAsync().Wait();
+            Url = vgo_servidor.Urls.First();
+        }
+
+        public string Url { get; }
+
+        public void Dispose() => vgo_servidor.StopAsync().Wait();
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<ServidorFixture>
+    {
+    }
+
+    /// <summary>
+    /// Each test runs the real App in the host as a person would, with its own settings file.
+    /// </summary>
+    [Collection("App")]
+    public abstract class Sesion : IDisposable
+    {
+        private readonly ServidorFixture vgo_servidor;
+        protected Anfitrion Host;
+        protected string Pantalla;
+
+        protected Sesion(ServidorFixture servidor)
+        {
+            vgo_servidor = servidor;
+            Environment.SetEnvironmentVariable("CYVALIA_SETTINGS", Path.Combine(Path.GetTempPath(), $"cyvalia-{Guid.NewGuid():N}.json"));
+            Settings.SettingsApiUrl = servidor.Url;
+        }
+
+        /// <summary>Starts the app, as the phone does, and keeps its first screen.</summary>
+        protected void Iniciar()
+        {
+            Host?.Dispose();
+            Host = Anfitrion.Iniciar(() => new App());
+            Pantalla = Host.Pantalla();
+        }
+
+        protected string Ejecutar(string comando) => Pantalla = Host.Ejecutar(comando);
+
+        /// <summary>Taps the numbered thing on the screen whose line holds the text.</summary>
+        protected string Tocar(string texto)
+        {
+            var linea = Regex.Match(Pantalla, @"^\[(\d+)\] [^\n]*" + Regex.Escape(texto), RegexOptions.Multiline);
+            Assert.True(linea.Success, $"nothing to tap with '{texto}' on:\n{Pantalla}");
+            return Ejecutar("tap " + linea.Groups[1].Value);
+        }
+
+        /// <summary>The number of the first numbered line holding the text.</summary>
+        protected string Numero(string texto) => Regex.Match(Pantalla, @"^\[(\d+)\] [^\n]*" + Regex.Escape(texto), RegexOptions.Multiline).Groups[1].Value;
+
+        /// <summary>Opens a page as the flyout's detail, for the pages that no menu entry opens.</summary>
+        protected string Abrir(Func<Xamarin.Forms.Page> crear)
+        {
+            Host.EnHilo(() => ((Xamarin.Forms.FlyoutPage)Host.App.MainPage).Detail = crear());
+            return Pantalla = Host.Pantalla();
+        }
+
+        protected string ServidorUrl => vgo_servidor.Url;
+
+        public void Dispose() => Host?.Dispose();
+    }
+}
