@@ -56,9 +56,16 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             Host?.Dispose();
             Host = Anfitrion.Iniciar(() => new App());
             Pantalla = Host.Pantalla();
+            Assert.DoesNotContain("EXCEPTION", Pantalla);
         }
 
-        protected string Ejecutar(string comando) => Pantalla = Host.Ejecutar(comando);
+        /// <summary>Runs a host command; on the phone an exception the app lets through closes it.</summary>
+        protected string Ejecutar(string comando)
+        {
+            Pantalla = Host.Ejecutar(comando);
+            Assert.DoesNotContain("EXCEPTION", Pantalla);
+            return Pantalla;
+        }
 
         /// <summary>Taps the numbered thing on the screen whose line holds the text.</summary>
         protected string Tocar(string texto)
