@@ -66,6 +66,8 @@ namespace OBVATO.CyvaLia.Host
                 App.SendStart();
                 return true;
             });
+            // The first screen, shown at once as on the phone: the app's splash page.
+            _salida.Write(EnUI(() => _renderizador.Dibujar(App))?.Texto);
             EsperarInactividad();
         }
 

@@ -54,9 +54,9 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             Assert.Contains("Individual - Serie Clasificatoria", Pantalla);
             Tocar("Image: Back.png");
             Assert.Contains("== CategoriaPage", Pantalla);
-            Ejecutar("back");
-            Assert.Contains("== GeneroPage", Pantalla);
             Tocar("Image: Back.png");
+            Assert.Contains("== GeneroPage", Pantalla);
+            Ejecutar("back");
             Assert.Contains("== TorneosPage", Pantalla);
         }
 
