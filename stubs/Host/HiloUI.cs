@@ -49,6 +49,12 @@ namespace OBVATO.CyvaLia.Host
             }
 
             public override SynchronizationContext CreateCopy() => this;
+
+            // An async void method of the app (its loaders, its commands) runs from start to end
+            // as one operation: the app is busy until it ends, even while its work is elsewhere.
+            public override void OperationStarted() => _hilo.Operaciones(+1);
+
+            public override void OperationCompleted() => _hilo.Operaciones(-1);
         }
 
         private readonly object _cerrojo = new object();
@@ -62,6 +68,7 @@ namespace OBVATO.CyvaLia.Host
         private bool _ocupado;
         private bool _detenido;
         private long _generacion;
+        private int _operaciones;
 
         /// <param name="alFallar">Reports an exception the app threw on the UI thread.</param>
         /// <param name="despuesDeCadaTarea">Runs after each work item (the page life cycle).</param>
@@ -110,6 +117,15 @@ namespace OBVATO.CyvaLia.Host
             }
         }
 
+        private void Operaciones(int cambio)
+        {
+            lock (_cerrojo)
+            {
+                _operaciones += cambio;
+                _generacion++;
+            }
+        }
+
         /// <summary>Marks a change seen elsewhere (an HTTP request starting or ending).</summary>
         public void Tocar()
         {
@@ -117,7 +133,8 @@ namespace OBVATO.CyvaLia.Host
         }
 
         /// <summary>
-        /// True when nothing is queued or running and no timer is due within <paramref name="margen"/>.
+        /// True when nothing is queued or running, no async void method of the app is under way and
+        /// no timer is due within <paramref name="margen"/>.
         /// <paramref name="generacion"/> changes whenever work is queued, done or a request starts or ends.
         /// </summary>
         public bool Inactivo(TimeSpan margen, out long generacion)
@@ -125,7 +142,7 @@ namespace OBVATO.CyvaLia.Host
             lock (_cerrojo)
             {
                 generacion = _generacion;
-                if (_ocupado || _cola.Count > 0)
+                if (_ocupado || _cola.Count > 0 || _operaciones > 0)
                     return false;
                 var limite = _reloj.Elapsed + margen;
                 foreach (var t in _temporizadores)
