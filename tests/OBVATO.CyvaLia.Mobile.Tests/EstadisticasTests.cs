@@ -13,12 +13,18 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         /// <summary>Menu, Por evento, the main tournament, a gender and a category: its events.</summary>
         private void IrAEventos(string genero = "Femenino", string categoria = "Regular")
         {
+            IrACategorias(genero);
+            Tocar(categoria);
+        }
+
+        /// <summary>Menu, Por evento, the main tournament and a gender: the categories.</summary>
+        private void IrACategorias(string genero)
+        {
             Iniciar();
             Tocar("Menu.png");
             Tocar("Por evento");
             Tocar("Campeonato Regional de Boliche 2025");
             Tocar(genero);
-            Tocar(categoria);
         }
 
         [Fact]
@@ -139,11 +145,7 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         [Fact]
         public void RowColours_AlternateByIndexAndPairRowsStandOut()
         {
-            Iniciar();
-            Tocar("Menu.png");
-            Tocar("Por evento");
-            Tocar("Campeonato Regional de Boliche 2025");
-            Tocar("Femenino");
+            IrACategorias("Femenino");
             var colores = FondosDeFilas("lv_categorias");
             Assert.Equal(new[] { Color.White, Color.FromHex("#EFEFEF"), Color.White }, colores.Take(3));
 

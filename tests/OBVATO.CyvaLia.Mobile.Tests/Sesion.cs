@@ -70,9 +70,9 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         /// <summary>Taps the numbered thing on the screen whose line holds the text.</summary>
         protected string Tocar(string texto)
         {
-            var linea = Regex.Match(Pantalla, @"^\[(\d+)\] [^\n]*" + Regex.Escape(texto), RegexOptions.Multiline);
-            Assert.True(linea.Success, $"nothing to tap with '{texto}' on:\n{Pantalla}");
-            return Ejecutar("tap " + linea.Groups[1].Value);
+            var numero = Numero(texto);
+            Assert.True(numero.Length > 0, $"nothing to tap with '{texto}' on:\n{Pantalla}");
+            return Ejecutar("tap " + numero);
         }
 
         /// <summary>The number of the first numbered line holding the text.</summary>
