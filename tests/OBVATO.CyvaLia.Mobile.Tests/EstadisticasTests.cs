@@ -104,8 +104,8 @@ namespace OBVATO.CyvaLia.Mobile.Tests
 
             Assert.Contains("Cuartos de final\nMariana Barrantes Rojas\n-\nDiana Solís Santana\n176\n-\n240\n", Pantalla);
             Assert.Contains("Ganador: Diana Solís Santana\nCarolina Gómez Díaz\n", Pantalla);
-            // The final has no sets yet: the code names player B.
-            Assert.Contains("Final\nCarolina Gómez Díaz\n-\nSilvia Santana Barrantes\nGanador: Silvia Santana Barrantes", Pantalla);
+            // The final has no winner yet: it names nobody.
+            Assert.EndsWith("Final\nCarolina Gómez Díaz\n-\nSilvia Santana Barrantes\n", Pantalla);
 
             // Each match's winner row comes before the next match's header, never on the same row.
             var filas = new List<(int Fila, string Texto)>();

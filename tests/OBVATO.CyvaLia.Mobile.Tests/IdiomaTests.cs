@@ -27,6 +27,7 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             Assert.Contains("Registration includes", Pantalla);
             Assert.Equal("en", Settings.SettingsLanguage);
             Tocar("Menu.png");
+            Assert.Contains("[1] Information\n", Pantalla);
             Assert.Contains("Home.png | Home", Pantalla);
             Assert.Contains("Sedes.png | Venues", Pantalla);
             Assert.Contains("Statistics", Pantalla);

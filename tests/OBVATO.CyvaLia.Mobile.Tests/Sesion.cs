@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using OBVATO.CyvaLia.Host;
@@ -19,11 +20,19 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         public ServidorFixture()
         {
             vgo_servidor = ServidorLiga.Crear("http://127.0.0.1:0", Path.Combine(AppContext.BaseDirectory, "liga.json"), ApiConstantes.cgs_Usuario, ApiConstantes.cgs_Clave);
+            vgo_servidor.Use((ctx, next) =>
+            {
+                Peticiones.Enqueue(ctx.Request.Path + ctx.Request.QueryString);
+                return next(ctx);
+            });
             vgo_servidor.StartAsync().Wait();
             Url = vgo_servidor.Urls.First();
         }
 
         public string Url { get; }
+
+        /// <summary>Each request's path and query, in the order received.</summary>
+        public ConcurrentQueue<string> Peticiones { get; } = new();
 
         public void Dispose() => vgo_servidor.StopAsync().Wait();
     }
@@ -86,6 +95,8 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         }
 
         protected string ServidorUrl => vgo_servidor.Url;
+
+        protected ConcurrentQueue<string> Peticiones => vgo_servidor.Peticiones;
 
         public void Dispose() => Host?.Dispose();
     }

@@ -304,13 +304,12 @@ namespace OBVATO.CyvaLia.Mobile.View
 
                     rowCount++;
                     stack = new StackLayout();
-                    // Any IdGanador other than IdJugadorA names player B as the winner. This
-                    // includes a match with no winner set yet.
+                    // A match with no winner set yet keeps the empty row.
                     if (partidos[i].IdGanador == partidos[i].IdJugadorA)
                     {
                         stack = LigaGridCustom.NewTextGridHeader(ResourceHelper.GetResource("Ganador") + ": " + partidos[i].NombreCompletoA, bsmodel.LabelGridFontSize, LayoutOptions.Center, true, false, true);
                     }
-                    else
+                    else if (partidos[i].IdGanador == partidos[i].IdJugadorB)
                     {
                         stack = LigaGridCustom.NewTextGridHeader(ResourceHelper.GetResource("Ganador") + ": " + partidos[i].NombreCompletoB, bsmodel.LabelGridFontSize, LayoutOptions.Center, true, false, true);
                     }

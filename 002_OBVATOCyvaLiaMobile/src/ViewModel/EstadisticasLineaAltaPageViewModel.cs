@@ -87,11 +87,15 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         }
 
         /// <summary>
-        /// Unlike the other paged screens, nothing here prevents overlapping calls, and IsBusy is
-        /// raised on every page.
+        /// IsBusy is raised on every page and blocks overlapping calls, as on the other paged
+        /// screens.
         /// </summary>
         public async void AddNextPageData()
         {
+            if (IsBusy)
+            {
+                return;
+            }
             IsBusy = true;
             pageNumber++;
             WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);

@@ -120,8 +120,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         {
             MenuOptionModelList = new ObservableCollection<MenuModel>();
 
-            // This first group title is a fixed Spanish text, not read from the resources.
-            MenuOptionModelList.Add(MenuOptionTitulo("Información"));
+            MenuOptionModelList.Add(MenuOptionTitulo(ResourceHelper.GetResource("Informacion")));
             MenuOptionModelList.Add(MenuOptionSeparador());
 
             MenuOptionModelList.Add(MenuOptionPage<InvitacionPage>(ResourceHelper.GetResource("Home"),
