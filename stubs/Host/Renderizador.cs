@@ -161,6 +161,10 @@ namespace OBVATO.CyvaLia.Host
                         Linea($"[{Numerar(new Tocable { Vista = selector })}] Picker: {elegido} {{{string.Join(" | ", items.Select(Limpio))}}}{Deshabilitado(selector)}");
                         return;
                     }
+                case ActivityIndicator indicador:
+                    if (indicador.IsRunning)
+                        Linea("ActivityIndicator: running");
+                    return;
                 case DatePicker fecha:
                     Linea($"[{Numerar(new Tocable { Vista = fecha })}] DatePicker: {Dia(fecha.Date)} (min {Dia(fecha.MinimumDate)}, max {Dia(fecha.MaximumDate)}){Deshabilitado(fecha)}");
                     return;

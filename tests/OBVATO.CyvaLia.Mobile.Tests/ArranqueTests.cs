@@ -15,7 +15,7 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         {
             Iniciar();
 
-            Assert.Matches(@"== SplashScreenPage ==\nVersión \d+\.\d+\.\d+\n(.*\n)*== InvitacionPage", Pantalla);
+            Assert.Matches(@"== SplashScreenPage ==\nActivityIndicator: running\nVersión \d+\.\d+\.\d+\n(.*\n)*== InvitacionPage", Pantalla);
             Assert.Contains("Inscripción", Pantalla);
             Assert.False(string.IsNullOrEmpty(Settings.SettingsToken));
 

@@ -143,6 +143,52 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         }
 
         [Fact]
+        public void AFailedList_StopsTheIndicatorAndTheListLoadsWhenOpenedAgain()
+        {
+            Iniciar();
+            Tocar("Menu.png");
+            Fallar(500, "Torneo/List");
+            Tocar("Por evento");
+            Assert.DoesNotContain("ActivityIndicator: running", Pantalla);
+            Tocar("Menu.png");
+            Tocar("Por evento");
+            Tocar("Campeonato Regional de Boliche 2025");
+
+            Fallar(500, "Categoria/List");
+            Tocar("Femenino");
+            Assert.Contains("== CategoriaPage", Pantalla);
+            Assert.DoesNotContain("ActivityIndicator: running", Pantalla);
+            Ejecutar("back");
+            Tocar("Femenino");
+            Assert.Contains("Regular | NextList.png", Pantalla);
+
+            Fallar(500, "Estadisticas/Individuales?");
+            Abrir(() => new EstadisticasIndividualPage(1, 1, 1, 1, "Individual - Serie Clasificatoria"));
+            Assert.DoesNotContain("ActivityIndicator: running", Pantalla);
+        }
+
+        [Fact]
+        public void AFailedPage_IsAskedForAgainWhenTheLastRowsAppearAgain()
+        {
+            IrAEventos();
+            var casos = new[]
+            {
+                ("Individual - Serie Clasificatoria", "Individuales/Mobile", "20 | MEX.png | Irene Alvarado Guzmán"),
+                ("Dobles | NextList.png", "Dobles/Mobile", "12 | PUR.png | Mora / López"),
+                ("Equipos | NextList.png", "Equipos/Mobile", "7 | COL.png | Colombia"),
+            };
+            foreach (var (evento, llamada, ultimaFila) in casos)
+            {
+                Fallar(500, llamada, "pageNumber=1&");
+                Tocar(evento);
+                Assert.DoesNotContain(ultimaFila, Pantalla);
+                VolverAlFinal("EstadisticasList");
+                Assert.Contains(ultimaFila, Pantalla);
+                Ejecutar("back");
+            }
+        }
+
+        [Fact]
         public void RowColours_AlternateByIndexAndPairRowsStandOut()
         {
             IrACategorias("Femenino");

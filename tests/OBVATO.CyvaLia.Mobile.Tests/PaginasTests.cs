@@ -1,6 +1,8 @@
 using OBVATO.CyvaLia.Mobile.Helpers;
 using OBVATO.CyvaLia.Mobile.View;
 using OBVATO.EbaTv.Mobile.Views;
+using System.Text.RegularExpressions;
+using Xamarin.Forms;
 using Xunit;
 
 namespace OBVATO.CyvaLia.Mobile.Tests
@@ -72,13 +74,28 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         public void GenericWeb_OpensOutsideLinksInTheBrowserAndKeepsItsOwn()
         {
             Iniciar();
-            Abrir(() => new GenericWebPage(true, "Portal", "https://portal.example/leads/inicio"));
+            GenericWebPage portal = null;
+            Abrir(() => portal = new GenericWebPage(true, "Portal", "https://portal.example/leads/inicio"));
             Assert.Contains("WebView: https://portal.example/leads/inicio", Pantalla);
             Assert.DoesNotContain("Launcher.OpenAsync", Pantalla);
 
             Abrir(() => new GenericWebPage(false));
             Assert.Contains("Launcher.OpenAsync: http://www.google.com/", Pantalla);
             Assert.Contains("WebView: http://www.google.com (cancelled)", Pantalla);
+
+            // Shown again, the page opens an outside link once and goes back one step a tap.
+            Abrir(() => portal);
+            int atras = 0;
+            Host.EnHilo(() =>
+            {
+                var web = (IWebViewController)portal.FindByName<WebView>("wv_Generic");
+                web.GoBackRequested += (s, e) => atras++;
+                web.SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, "https://www.example.org/"));
+            });
+            Pantalla = Host.Pantalla();
+            Assert.Single(Regex.Matches(Pantalla, "Launcher.OpenAsync: https://www.example.org/"));
+            Tocar("Image: Back.png");
+            Assert.Equal(1, atras);
         }
 
         [Fact]

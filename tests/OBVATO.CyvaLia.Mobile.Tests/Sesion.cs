@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Builder;
 using OBVATO.CyvaLia.Host;
 using OBVATO.CyvaLia.Mobile.Helpers;
 using OBVATO.CyvaLia.Mobile.Helpers.Constants;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,7 +23,14 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             vgo_servidor = ServidorLiga.Crear("http://127.0.0.1:0", Path.Combine(AppContext.BaseDirectory, "liga.json"), ApiConstantes.cgs_Usuario, ApiConstantes.cgs_Clave);
             vgo_servidor.Use((ctx, next) =>
             {
-                Peticiones.Enqueue(ctx.Request.Path + ctx.Request.QueryString);
+                var peticion = ctx.Request.Path + ctx.Request.QueryString;
+                Peticiones.Enqueue(peticion);
+                var falla = Falla;
+                if (falla != null && falla.Partes.All(peticion.Contains) && Interlocked.CompareExchange(ref Falla, null, falla) == falla)
+                {
+                    ctx.Response.StatusCode = falla.Estado;
+                    return Task.CompletedTask;
+                }
                 return next(ctx);
             });
             vgo_servidor.StartAsync().Wait();
@@ -34,8 +42,13 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         /// <summary>Each request's path and query, in the order received.</summary>
         public ConcurrentQueue<string> Peticiones { get; } = new();
 
+        /// <summary>The next request whose path and query hold all the parts gets this status and no body.</summary>
+        public Falla Falla;
+
         public void Dispose() => vgo_servidor.StopAsync().Wait();
     }
+
+    public sealed record Falla(int Estado, string[] Partes);
 
     [CollectionDefinition("App")]
     public class AppCollection : ICollectionFixture<ServidorFixture>
@@ -57,6 +70,7 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             vgo_servidor = servidor;
             Environment.SetEnvironmentVariable("CYVALIA_SETTINGS", Path.Combine(Path.GetTempPath(), $"cyvalia-{Guid.NewGuid():N}.json"));
             Settings.SettingsApiUrl = servidor.Url;
+            servidor.Falla = null;
         }
 
         /// <summary>Starts the app, as the phone does, and keeps its first screen.</summary>
@@ -91,6 +105,22 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         protected string Abrir(Func<Xamarin.Forms.Page> crear)
         {
             Host.EnHilo(() => ((Xamarin.Forms.FlyoutPage)Host.App.MainPage).Detail = crear());
+            return Pantalla = Host.Pantalla();
+        }
+
+        /// <summary>The server answers the next request holding all the parts with this status and no body.</summary>
+        protected void Fallar(int estado, params string[] partes) => vgo_servidor.Falla = new Falla(estado, partes);
+
+        /// <summary>The person scrolls the shown page's list away and back to its end: its last row appears again.</summary>
+        protected string VolverAlFinal(string lista)
+        {
+            Host.EnHilo(() =>
+            {
+                var pagina = ((FlyoutPage)Host.App.MainPage).Detail;
+                var vista = (pagina is NavigationPage navegacion ? navegacion.CurrentPage : pagina).FindByName<ListView>(lista);
+                var filas = ((ITemplatedItemsView<Cell>)vista).TemplatedItems;
+                vista.SendCellAppearing(vista.IsGroupingEnabled ? filas.GetGroup(filas.Count - 1).HeaderContent : filas[filas.Count - 1]);
+            });
             return Pantalla = Host.Pantalla();
         }
 

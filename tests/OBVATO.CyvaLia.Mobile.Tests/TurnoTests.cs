@@ -64,6 +64,44 @@ namespace OBVATO.CyvaLia.Mobile.Tests
         }
 
         [Fact]
+        public void AFailedTurnPage_IsAskedForAgainWhenTheLastRowsAppearAgain()
+        {
+            Fallar(500, "ListMobile", "pageNumber=1&");
+            Elegir(10, "Femenino", "Regular");
+            Assert.DoesNotContain("Ximena Jiménez Guzmán", Pantalla);
+            VolverAlFinal("TurnoList");
+            Assert.Contains("[22] PAN.png | Ximena Jiménez Guzmán | Turno 2 - 13:00\n", Pantalla);
+
+            Ejecutar("back");
+            Ejecutar($"pick {Numero("Picker: Femenino")} Masculino");
+            Fallar(500, "ListMobile", "pageNumber=1&");
+            Tocar("Button: Aceptar");
+            Assert.DoesNotContain("[26]", Pantalla);
+            VolverAlFinal("TurnoList");
+            Assert.Contains("[26] Venezuela | Sergio Aguilar Cruz | Turno 2 - 12:30", Pantalla);
+        }
+
+        [Fact]
+        public void AnEmptyOrFailedReply_LeavesTheTurnPagesAsTheyAre()
+        {
+            Fallar(204, "ListMobile");
+            Elegir(10, "Femenino", "Regular");
+            Assert.Contains("== TurnoPage", Pantalla);
+            Tocar("Button: Aceptar");
+            Assert.Contains("== TurnoIndividualPage", Pantalla);
+
+            Tocar("Menu.png");
+            Fallar(204, "Genero/List");
+            Tocar("Asignación de turnos");
+            Assert.Contains("Picker: (-) {}", Pantalla);
+
+            Fallar(500, "Torneo/List");
+            Abrir(() => new TorneosTurnoAsignacionPage());
+            Assert.Contains("== TorneosTurnoAsignacionPage", Pantalla);
+            Assert.DoesNotContain("ActivityIndicator: running", Pantalla);
+        }
+
+        [Fact]
         public void TournamentFirstRoute_GoesFromGenderAndCategoryToTodaysTeamTurns()
         {
             Iniciar();

@@ -109,7 +109,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         {
             Device.BeginInvokeOnMainThread(() => {
 
-                DisplayAlert(pls_message, pls_title, pls_button);
+                DisplayAlert(pls_title, pls_message, pls_button);
 
             });
         }

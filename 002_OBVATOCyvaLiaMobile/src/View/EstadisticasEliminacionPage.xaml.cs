@@ -83,7 +83,7 @@ namespace OBVATO.CyvaLia.Mobile.View
             var postResult = await httpclient.GetAsync<List<EstadisticasEliminacionModel>>("Estadisticas/Eliminacion?IdEvento=" + vgi_IdEvento);
             // Any status other than OK shows no message. The earlier content, if any, stays in
             // place, and only the busy flag is cleared.
-            if (postResult.StatusCode == HttpStatusCode.OK)
+            if (postResult?.StatusCode == HttpStatusCode.OK)
             {
                 if (postResult != null && postResult.IsCorrect)
                 {

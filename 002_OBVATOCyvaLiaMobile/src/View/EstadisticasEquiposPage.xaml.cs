@@ -95,7 +95,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 		{
 			// Lets the alert be raised from any thread.
 			Device.BeginInvokeOnMainThread(() => {
-			    DisplayAlert(pls_message, pls_title, pls_button);
+			    DisplayAlert(pls_title, pls_message, pls_button);
 			});
 
 		}

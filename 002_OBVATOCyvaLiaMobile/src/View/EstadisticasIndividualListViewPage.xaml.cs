@@ -130,7 +130,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
-                await DisplayAlert(pls_message, pls_title, pls_button);
+                await DisplayAlert(pls_title, pls_message, pls_button);
             });
         }
 

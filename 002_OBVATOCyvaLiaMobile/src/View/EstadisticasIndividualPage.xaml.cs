@@ -106,7 +106,7 @@ namespace OBVATO.CyvaLia.Mobile.View
                                 (string.Format("Estadisticas/Individuales?IdTorneo={0}&IdEvento={1}"
                                 , vgi_IdTorneo, vgi_IdEvento));
 
-            if (response.StatusCode == HttpStatusCode.OK)
+            if (response?.StatusCode == HttpStatusCode.OK)
             {
                 if (response != null && response.IsCorrect)
                 {
@@ -128,8 +128,9 @@ namespace OBVATO.CyvaLia.Mobile.View
                     }
                     else ShowMessage("Información", "No hay resultados", "OK");
                 }
-                vgvm_viewModel.IsBusy = false;
             }
+            // Cleared on every reply, so the indicator never stays on once the request returns.
+            vgvm_viewModel.IsBusy = false;
         }
 
         /// <summary>

@@ -80,8 +80,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                // The message is passed as the alert title and the title as its body.
-                DisplayAlert(pls_message, pls_title, pls_button);
+                DisplayAlert(pls_title, pls_message, pls_button);
             });
         }
         #endregion

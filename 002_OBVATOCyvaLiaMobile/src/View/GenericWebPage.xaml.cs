@@ -67,8 +67,9 @@ namespace OBVATO.CyvaLia.Mobile.View
                 {
                     this.OnBackCommand();
                 });
-                // OnAppearing runs each time the page is shown, so every appearance adds another
-                // tap recognizer and another Navigating handler.
+                // OnAppearing runs each time the page is shown, so the recognizer of an earlier
+                // appearance is dropped first and one tap goes back once.
+                li_back.GestureRecognizers.Clear();
                 li_back.GestureRecognizers.Add(tapGestureRecognizer);
             }
             WebView wv_Generic = this.FindByName<WebView>("wv_Generic");
@@ -79,9 +80,12 @@ namespace OBVATO.CyvaLia.Mobile.View
 
                 if (Device.RuntimePlatform != Device.Android)
                 {
+                    this.ToolbarItems.Clear();
                     this.ToolbarItems.Add(new ToolbarItem("Regresar", "Back.png", () => { wv_Generic.GoBack(); }, ToolbarItemOrder.Default));
                 }
 
+                // Removed first, so a link opens the browser once however often the page appears.
+                wv_Generic.Navigating -= OnShouldLoad;
                 wv_Generic.Navigating += OnShouldLoad;
             }
         }

@@ -31,7 +31,7 @@ namespace OBVATO.CyvaLia.Mobile.View
             // returns before the alert appears and its result is not awaited.
             Device.BeginInvokeOnMainThread(() =>
             {
-                DisplayAlert(pls_message, pls_title, pls_button);
+                DisplayAlert(pls_title, pls_message, pls_button);
             });
         }
         public static Page CargarPaginaInicio()

@@ -93,7 +93,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         public void ShowMessage(string pls_message, string pls_title, string pls_button)
         {
-            Device.BeginInvokeOnMainThread(() => { DisplayAlert(pls_message, pls_title, pls_button); });
+            Device.BeginInvokeOnMainThread(() => { DisplayAlert(pls_title, pls_message, pls_button); });
         }
 
         void OnEstadisticaSelected(object sender, SelectedItemChangedEventArgs e)

@@ -87,7 +87,7 @@ namespace OBVATO.CyvaLia.Mobile.View
             // Alerts must be shown on the UI thread. Callers may be on a background thread.
             Device.BeginInvokeOnMainThread(() =>
             {
-                DisplayAlert(pls_message, pls_title, pls_button);
+                DisplayAlert(pls_title, pls_message, pls_button);
             });
         }
 

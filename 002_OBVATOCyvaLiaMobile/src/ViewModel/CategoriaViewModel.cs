@@ -44,21 +44,21 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         }
         #region Commands and Methods
         /// <summary>
-        /// IsBusy se apaga solo con un estado OK, igual que en la lista de géneros.
+        /// IsBusy se apaga sea cual sea la respuesta, igual que en la lista de géneros.
         /// </summary>
         public async void LoadCategoriaList()
         {
             IsBusy = true;
             WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<List<CategoriaModel>> vol_response = await vlo_wsApi.GetAsync<List<CategoriaModel>>("Categoria/List");
-            if (vol_response.StatusCode == HttpStatusCode.OK)
+            if (vol_response?.StatusCode == HttpStatusCode.OK)
             {
                 if (vol_response.IsCorrect && vol_response.Data != null)
                 {
                     CategoriaList = new ObservableCollection<CategoriaModel>(vol_response.Data);
                 }
-                IsBusy = false;
             }
+            IsBusy = false;
         }
 
         public System.Windows.Input.ICommand BackCommand { get; protected set; }

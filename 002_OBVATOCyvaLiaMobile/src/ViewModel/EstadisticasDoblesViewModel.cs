@@ -111,7 +111,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 WebApiManager objWebApiManager = new WebApiManager("Bearer", Settings.SettingsToken);
                 var objApiResponseModel = await objWebApiManager.GetAsync<List<EstadisticasDetalleGenericoModel>>("Estadisticas/Dobles/Mobile?IdEvento=" + vgi_IdEvento + "&pageNumber=" + pageNumber + "&itemsPerPage=" + vgi_itemsPerPage + "&Order=desc");
 
-                if (objApiResponseModel.StatusCode == HttpStatusCode.OK && objApiResponseModel != null && objApiResponseModel.IsCorrect)
+                if (objApiResponseModel?.StatusCode == HttpStatusCode.OK && objApiResponseModel != null && objApiResponseModel.IsCorrect)
                 {
                     if (objApiResponseModel.Data != null)
                     {
@@ -130,6 +130,14 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                             }
                         }
                     }
+                    IsBusy = false;
+                    IsApiBusy = false;
+                }
+                // Any other reply clears both flags too, and the page number goes back, so the same
+                // page is asked for again when the last rows next appear.
+                if (IsApiBusy)
+                {
+                    pageNumber--;
                     IsBusy = false;
                     IsApiBusy = false;
                 }

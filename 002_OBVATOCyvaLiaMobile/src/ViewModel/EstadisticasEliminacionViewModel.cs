@@ -64,7 +64,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         {
             WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<System.Collections.Generic.List<EstadisticasEliminacionModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<EstadisticasEliminacionModel>>(string.Format("Estadisticas/Eliminacion?IdEvento={0}", vgi_IdEvento));
-            if (vol_response.StatusCode == HttpStatusCode.OK)
+            if (vol_response?.StatusCode == HttpStatusCode.OK)
             {
                 if (vol_response != null)
                 {

@@ -74,7 +74,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 pageNumber++;
                 WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
                 ApiResponseModel<System.Collections.Generic.List<EstadisticasDetalleGenericoModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<EstadisticasDetalleGenericoModel>>(string.Format("Estadisticas/Equipos/Mobile?IdEvento={0}&pageNumber={1}&itemsPerPage={2}&Order=desc", vgi_IdEvento, pageNumber, vgi_itemsPerPage));
-                if (vol_response.StatusCode == HttpStatusCode.OK)
+                if (vol_response?.StatusCode == HttpStatusCode.OK)
                 {
                     if (vol_response != null)
                     {
@@ -96,12 +96,18 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                     }
                                 }
                             }
-                            // Both flags are cleared only on an OK, correct response; any other
-                            // reply leaves them set and blocks further pages.
                             IsBusy = false;
                             IsApiBusy = false;
                         }
                     }
+                }
+                // Any other reply clears both flags too, and the page number goes back, so the same
+                // page is asked for again when the last rows next appear.
+                if (IsApiBusy)
+                {
+                    pageNumber--;
+                    IsBusy = false;
+                    IsApiBusy = false;
                 }
             }
         }

@@ -71,7 +71,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 pageNumber++;
                 WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
                 ApiResponseModel<System.Collections.Generic.List<EstadisticasIndividualModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<EstadisticasIndividualModel>>(string.Format("Estadisticas/Individuales/Mobile?IdEvento={0}&pageNumber={1}&itemsPerPage={2}&Order=desc", vgi_IdEvento, pageNumber, vgi_itemsPerPage));
-                if (vol_response.StatusCode == HttpStatusCode.OK)
+                if (vol_response?.StatusCode == HttpStatusCode.OK)
                 {
                     if (vol_response != null)
                     {
@@ -93,11 +93,18 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                     }
                                 }
                             }
-                            // Left set on a failed or non-OK reply, which stops further paging.
                             IsBusy = false;
                             IsApiBusy = false;
                         }
                     }
+                }
+                // Any other reply clears both flags too, and the page number goes back, so the same
+                // page is asked for again when the last rows next appear.
+                if (IsApiBusy)
+                {
+                    pageNumber--;
+                    IsBusy = false;
+                    IsApiBusy = false;
                 }
             }
         }

@@ -100,7 +100,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             pageNumber++;
             WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<System.Collections.Generic.List<EstadisticasLineaAltaModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<EstadisticasLineaAltaModel>>(string.Format("Estadisticas/LineaAlta?IdTorneo={0}&pageNumber={1}&itemsPerPage={2}", vgi_IdTorneo, pageNumber, vgi_itemsPerPage));
-            if (vol_response.StatusCode == HttpStatusCode.OK)
+            if (vol_response?.StatusCode == HttpStatusCode.OK)
             {
                 if (vol_response != null)
                 {
@@ -149,10 +149,16 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                 OnPropertyChanged("FemeninoSeniorList");
                             }
                         }
-                        // Cleared only after an OK, correct response.
                         IsBusy = false;
                     }
                 }
+            }
+            // Any other reply clears it too, and the page number goes back, so the same page is
+            // asked for again when the last headers next appear.
+            if (IsBusy)
+            {
+                pageNumber--;
+                IsBusy = false;
             }
         }
         #endregion

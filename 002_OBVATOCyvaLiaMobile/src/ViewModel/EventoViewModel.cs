@@ -65,7 +65,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 pageNumber++;
                 WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
                 ApiResponseModel<System.Collections.Generic.List<EventoModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<EventoModel>>(string.Format("Evento/List?IdTorneo={0}&IdCategoria={1}&IdGenero={2}&pageNumber={3}&itemsPerPage={4}&Sort=orden&Order=asc", vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero, pageNumber, vgi_itemsPerPage));
-                if (vol_response.StatusCode == HttpStatusCode.OK)
+                if (vol_response?.StatusCode == HttpStatusCode.OK)
                 {
                     if (vol_response != null)
                     {
@@ -83,11 +83,18 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                     GetEventoList().Add(vol_EventoModel);
                                 }
                             }
-                            // Flags stay set when the reply fails, which stops further loading.
                             IsBusy = false;
                             IsApiBusy = false;
                         }
                     }
+                }
+                // Any other reply clears both flags too, and the page number goes back, so the same
+                // page is asked for again when the last rows next appear.
+                if (IsApiBusy)
+                {
+                    pageNumber--;
+                    IsBusy = false;
+                    IsApiBusy = false;
                 }
             }
         }

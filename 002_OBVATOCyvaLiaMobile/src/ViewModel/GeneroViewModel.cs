@@ -40,14 +40,14 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         }
         #region Commands and Methods
         /// <summary>
-        /// IsBusy is cleared only on an OK status, so any other status leaves the screen busy.
+        /// IsBusy is cleared whatever the reply, so a failed load leaves an empty list.
         /// </summary>
         public async void LoadGeneroList()
         {
             IsBusy = true;
             WebApiManager vlo_wsApi = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<System.Collections.Generic.List<GeneroModel>> vol_response = await vlo_wsApi.GetAsync<System.Collections.Generic.List<GeneroModel>>("Genero/List");
-            if (vol_response.StatusCode == HttpStatusCode.OK)
+            if (vol_response?.StatusCode == HttpStatusCode.OK)
             {
                 if (vol_response != null)
                 {
@@ -57,8 +57,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                         GeneroList = new ObservableCollection<GeneroModel>(vol_response.Data);
                     }
                 }
-                IsBusy = false;
             }
+            IsBusy = false;
         }
 
         public System.Windows.Input.ICommand BackCommand { get; protected set; }

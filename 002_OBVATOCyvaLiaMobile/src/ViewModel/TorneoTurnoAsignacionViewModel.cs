@@ -44,9 +44,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             WebApiManager webApiClient = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<List<TorneoModel>> result = await webApiClient.GetAsync<List<TorneoModel>>("Torneo/List");
 
-            // IsBusy is reset only when the status is OK, so any other status leaves the busy
-            // state set.
-            if (result.StatusCode == HttpStatusCode.OK)
+            // IsBusy is reset whatever the reply; after a failed load the page stays, empty.
+            if (result?.StatusCode == HttpStatusCode.OK)
             {
                 if (result.Data != null && result.IsCorrect)
                 {
@@ -62,8 +61,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                         ((FlyoutPage)Application.Current.MainPage).Detail = new InvitacionPage();
                     }
                 }
-                IsBusy = false;
             }
+            IsBusy = false;
         }
     }
 }

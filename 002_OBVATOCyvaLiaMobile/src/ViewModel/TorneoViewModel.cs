@@ -40,8 +40,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             WebApiManager webApiClient = new WebApiManager("Bearer", Settings.SettingsToken);
             ApiResponseModel<List<TorneoModel>> result = await webApiClient.GetAsync<List<TorneoModel>>("Torneo/List");
 
-            // IsBusy is reset only when the status is OK.
-            if (result.StatusCode == HttpStatusCode.OK)
+            // IsBusy is reset whatever the reply, so a failed load leaves an empty list.
+            if (result?.StatusCode == HttpStatusCode.OK)
             {
                 if (result.Data != null && result.IsCorrect)
                 {
@@ -52,8 +52,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                         
                     }
                 }
-                IsBusy = false;
             }
+            IsBusy = false;
         }
     }
 }

@@ -98,8 +98,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 IsBusy = true;
             }
 
-            // The page number goes up before the request and is not rolled back, so a failed call
-            // skips that page.
+            // The page number goes up before the request; a failed call moves it back below.
             pageNumber++;
 
             // The date goes out as yyyy-MM-dd, such as 2024-03-09, while TurnoFecha shows it as
@@ -112,7 +111,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                                                                                               $"&pageNumber={pageNumber}" +
                                                                                                               $"&itemsPerPage={vgi_itemsPerPage}");
 
-            if (result.StatusCode == HttpStatusCode.OK)
+            if (result?.StatusCode == HttpStatusCode.OK)
             {
 
                 if (result != null && result.IsCorrect)
@@ -135,12 +134,18 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                         }
                     }
 
-                    // Both flags are cleared only after an OK and correct reply, so a failed call
-                    // blocks later pages.
                     IsBusy = false;
                     IsApiBusy = false;
 
                 }
+            }
+            // Any other reply clears both flags too, and the page number goes back, so the same
+            // page is asked for again when the last rows next appear.
+            if (IsApiBusy)
+            {
+                pageNumber--;
+                IsBusy = false;
+                IsApiBusy = false;
             }
 
         }
