@@ -111,7 +111,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 WebApiManager objWebApiManager = new WebApiManager("Bearer", Settings.SettingsToken);
                 var objApiResponseModel = await objWebApiManager.GetAsync<List<EstadisticasDetalleGenericoModel>>("Estadisticas/Dobles/Mobile?IdEvento=" + vgi_IdEvento + "&pageNumber=" + pageNumber + "&itemsPerPage=" + vgi_itemsPerPage + "&Order=desc");
 
-                if (objApiResponseModel?.StatusCode == HttpStatusCode.OK && objApiResponseModel != null && objApiResponseModel.IsCorrect)
+                if (objApiResponseModel != null && objApiResponseModel.StatusCode == HttpStatusCode.OK && objApiResponseModel.IsCorrect)
                 {
                     if (objApiResponseModel.Data != null)
                     {

@@ -151,7 +151,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             var login = await webApiProxy.GetAsync<TurnosGenericoModel>(String.Format("JugadorTurnoAsignacion/ListMobile?Fecha={0}&IdGenero={1}&IdCategoria={2}&pageNumber={3}&itemsPerPage={4}", Fecha, SelectedGenero.IdGenero, SelectedCategoria.IdCategoria, 0, 1));
             // When the request fails or returns no data, no message is shown and the screen stays
             // as it is.
-            if (login?.StatusCode == HttpStatusCode.OK && login != null && login.IsCorrect && login.Data != null)
+            if (login != null && login.StatusCode == HttpStatusCode.OK && login.IsCorrect && login.Data != null)
             {
                 var masterpage = (FlyoutPage)Application.Current.MainPage;
                 // A ranking type of 1 opens the individual schedule; any other value opens the
@@ -173,7 +173,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             var webApiProxy = new WebApiManager("Bearer", Settings.SettingsToken);
             var categorias = await webApiProxy.GetAsync<List<CategoriaModel>>("Categoria/List");
             // A failed category load does not stop the gender load below.
-            if (categorias?.StatusCode == HttpStatusCode.OK && categorias != null && categorias.IsCorrect && categorias.Data != null)
+            if (categorias != null && categorias.StatusCode == HttpStatusCode.OK && categorias.IsCorrect && categorias.Data != null)
             {
                 CategoriaList = new ObservableCollection<CategoriaModel>(categorias.Data);
                 if (vg_IdCategoria > 0)
@@ -184,7 +184,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 }
             }
             var generos = await webApiProxy.GetAsync<List<GeneroModel>>("Genero/List");
-            if (generos?.StatusCode == HttpStatusCode.OK && generos != null && generos.IsCorrect && generos.Data != null)
+            if (generos != null && generos.StatusCode == HttpStatusCode.OK && generos.IsCorrect && generos.Data != null)
             {
                 GeneroList = new ObservableCollection<GeneroModel>(generos.Data);
                 // An id of 0 means no preselected gender.
