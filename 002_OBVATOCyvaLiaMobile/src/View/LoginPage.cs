@@ -45,7 +45,7 @@ namespace OBVATO.CyvaLia.Mobile.View
                     bottom = 35;
                     break;
             }
-            Padding = new Thickness(0, bottom, 0, top);
+            Padding = new Thickness(0, top, 0, bottom);
 
          }
 
