@@ -168,7 +168,7 @@ namespace OBVATO.CyvaLia.Mobile.View
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
-            var shadedColor = Color.FromRgb(239, 239, 239);
+            var shadedColor = Color.FromHex(ConfigurationColor.AlternateGridRowColor);
             agendaLayout.Children.Add(CreateAgendaDay(1, 2, shadedColor));
             agendaLayout.Children.Add(CreateAgendaDay(2, 3, Color.White));
             agendaLayout.Children.Add(CreateAgendaDay(3, 2, shadedColor));
@@ -283,7 +283,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         /// </summary>
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
     }
 }

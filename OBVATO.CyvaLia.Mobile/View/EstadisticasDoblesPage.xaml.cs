@@ -78,11 +78,11 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         private void EstadisticasList_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
-            EstadisticasDetalleGenericoModel eventoResultadoBasketModelItem = e.Item
+            EstadisticasDetalleGenericoModel item = e.Item
                 as EstadisticasDetalleGenericoModel;
 
             int position = vgvm_viewModel.getEstadisticasListModelEntity().
-                IndexOf(eventoResultadoBasketModelItem);
+                IndexOf(item);
 
             // Loads the next page once the second-to-last row appears. Example: with 20 rows
             // loaded, row index 18 triggers it (20 - 2 = 18). If the item is not in the list,
@@ -116,10 +116,10 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         private void OnEstadisticaSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var selected = (ListView)sender;
+            var list = (ListView)sender;
             // Clearing the selection keeps a row from staying highlighted and lets the same row be
             // tapped again.
-            selected.SelectedItem = null;
+            list.SelectedItem = null;
         }
 
         #region "carrusel"

@@ -79,17 +79,17 @@ namespace OBVATO.CyvaLia.Mobile.View
         private async void LoadEstadisticas()
         {
             vgvm_viewModel.IsBusy = true;
-            WebApiManager httpclient = new WebApiManager("Bearer", Settings.SettingsToken);
-            var postResult = await httpclient.GetAsync<List<EstadisticasEliminacionModel>>("Estadisticas/Eliminacion?IdEvento=" + vgi_IdEvento);
+            WebApiManager apiManager = new WebApiManager("Bearer", Settings.SettingsToken);
+            var response = await apiManager.GetAsync<List<EstadisticasEliminacionModel>>("Estadisticas/Eliminacion?IdEvento=" + vgi_IdEvento);
             // Any status other than OK shows no message. The earlier content, if any, stays in
             // place, and only the busy flag is cleared.
-            if (postResult?.StatusCode == HttpStatusCode.OK)
+            if (response?.StatusCode == HttpStatusCode.OK)
             {
-                if (postResult != null && postResult.IsCorrect)
+                if (response != null && response.IsCorrect)
                 {
                     // When Data is null the list is not assigned. A fresh view model then has no
                     // list, and the user sees "No hay resultados".
-                    if (postResult.Data != null) vgvm_viewModel.EstadisticasList = new System.Collections.ObjectModel.ObservableCollection<EstadisticasEliminacionModel>(postResult.Data);
+                    if (response.Data != null) vgvm_viewModel.EstadisticasList = new System.Collections.ObjectModel.ObservableCollection<EstadisticasEliminacionModel>(response.Data);
                     
                     if (vgvm_viewModel.EstadisticasList != null)
                     {
@@ -133,20 +133,20 @@ namespace OBVATO.CyvaLia.Mobile.View
             {
                 // The colour flips before each round is drawn, so the first round is white and
                 // rounds alternate with AlternateGridRowColor from there.
-                string odd = ConfigurationColor.AlternateGridRowColor;
+                string rowColor = ConfigurationColor.AlternateGridRowColor;
                 for (int i = 0; i < vm.EstadisticasList.Count; i++)
                 {
-                    if (odd == ConfigurationColor.AlternateGridRowColor)
-                        odd = cgs_WhiteColor;
+                    if (rowColor == ConfigurationColor.AlternateGridRowColor)
+                        rowColor = cgs_WhiteColor;
                     else
-                        odd = ConfigurationColor.AlternateGridRowColor;
+                        rowColor = ConfigurationColor.AlternateGridRowColor;
 
                     StackLayout stkPadre = new StackLayout
                     {
                         Spacing = 5,
                         Margin = new Thickness(0, 0, 0, 0),
                         Padding = 10,
-                        BackgroundColor = Color.FromHex(odd),
+                        BackgroundColor = Color.FromHex(rowColor),
                         Orientation = StackOrientation.Vertical,
                         HorizontalOptions = LayoutOptions.FillAndExpand
                     };
@@ -184,9 +184,9 @@ namespace OBVATO.CyvaLia.Mobile.View
         /// DisplayAlert is invoked on the main thread because this runs after an await in
         /// LoadEstadisticas.
         /// </summary>
-        public void ShowMessage(string pls_message, string pls_title, string pls_button)
+        public void ShowMessage(string pls_title, string pls_message, string pls_button)
         {
-            Device.BeginInvokeOnMainThread(() => DisplayAlert(pls_message, pls_title, pls_button));
+            Device.BeginInvokeOnMainThread(() => DisplayAlert(pls_title, pls_message, pls_button));
         }
 
         private void OnEstadisticaSelected(object sender, SelectedItemChangedEventArgs e)
@@ -232,8 +232,8 @@ namespace OBVATO.CyvaLia.Mobile.View
             {
                 // Rows are added before any children. One match with 3 sets gets 2 + 3 = 5 rows,
                 // and two such matches get 10.
-                var jugadoresCount = partidos.Count;
-                for (int i = 0; i < jugadoresCount; i++)
+                var partidosCount = partidos.Count;
+                for (int i = 0; i < partidosCount; i++)
                 {
                     grid.RowDefinitions.Add(new RowDefinition());
                     grid.RowDefinitions.Add(new RowDefinition());
@@ -251,53 +251,50 @@ namespace OBVATO.CyvaLia.Mobile.View
                 int rowCount = 0;
                 for (int i = 0; i < partidos.Count; i++)
                 {
-                    StackLayout stack = new StackLayout();
-                    stack = LigaGridCustom.NewTextGridHeader(partidos[i].NombreCompletoA, bsmodel.LabelGridFontSize, LayoutOptions.Center, false, false, false);
+                    StackLayout stack = LigaGridCustom.NewTextGridHeader(partidos[i].NombreCompletoA, bsmodel.LabelGridFontSize, LayoutOptions.Center, false, false, false);
                     grid.Children.Add(stack, 0, rowCount);
 
-                    stack = new StackLayout();
                     stack = LigaGridCustom.NewTextGridHeader("-", bsmodel.LabelGridFontSize, LayoutOptions.Center, false, true, false);
                     grid.Children.Add(stack, 1, rowCount);
 
-                    stack = new StackLayout();
                     stack = LigaGridCustom.NewTextGridHeader(partidos[i].NombreCompletoB, bsmodel.LabelGridFontSize, LayoutOptions.Center, false, false, false);
                     grid.Children.Add(stack, 2, rowCount);
 
                     // The colour resets for each match and flips before the first set. So every
                     // match's first set row is white, then rows alternate.
-                    string odd = ConfigurationColor.AlternateGridRowColor;
+                    string rowColor = ConfigurationColor.AlternateGridRowColor;
                     for (int j = 0; partidos[i].EstadisticasJugadores != null && j < partidos[i].EstadisticasJugadores.Count; j++)
                     {
                         rowCount++;
-                        if (odd == ConfigurationColor.AlternateGridRowColor)
-                            odd = cgs_WhiteColor;
+                        if (rowColor == ConfigurationColor.AlternateGridRowColor)
+                            rowColor = cgs_WhiteColor;
                         else
-                            odd = ConfigurationColor.AlternateGridRowColor;
+                            rowColor = ConfigurationColor.AlternateGridRowColor;
 
                         // Only a strictly higher score is highlighted. On a tie, such as 5-5,
                         // neither side is highlighted.
                         if (partidos[i].EstadisticasJugadores[j].PuntosA > partidos[i].EstadisticasJugadores[j].PuntosB)
                         {
-                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosA.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, odd, LayoutOptions.Center, true, false);
+                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosA.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, rowColor, LayoutOptions.Center, true, false);
                         }
                         else
                         {
-                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosA.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, odd, LayoutOptions.Center, false, false);
+                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosA.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, rowColor, LayoutOptions.Center, false, false);
                         }
                         grid.Children.Add(stack, 0, rowCount);
 
-                        stack = LigaGridCustom.NewTextGridCell("-", partidos[i].EstadisticasJugadores[j].LabelGridFontSize, odd, LayoutOptions.Center, false, true);
+                        stack = LigaGridCustom.NewTextGridCell("-", partidos[i].EstadisticasJugadores[j].LabelGridFontSize, rowColor, LayoutOptions.Center, false, true);
                         grid.Children.Add(stack, 1, rowCount);
 
                         // This mirrors the PuntosA check, so at most one side of a set is ever
                         // highlighted.
                         if (partidos[i].EstadisticasJugadores[j].PuntosB > partidos[i].EstadisticasJugadores[j].PuntosA)
                         {
-                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosB.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, odd, LayoutOptions.Center, true, false);
+                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosB.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, rowColor, LayoutOptions.Center, true, false);
                         }
                         else
                         {
-                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosB.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, odd, LayoutOptions.Center, false, false);
+                            stack = LigaGridCustom.NewTextGridCell(partidos[i].EstadisticasJugadores[j].PuntosB.ToString(), partidos[i].EstadisticasJugadores[j].LabelGridFontSize, rowColor, LayoutOptions.Center, false, false);
                         }
                         grid.Children.Add(stack, 2, rowCount);
                     }

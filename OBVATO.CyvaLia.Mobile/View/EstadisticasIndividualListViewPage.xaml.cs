@@ -52,13 +52,13 @@ namespace OBVATO.CyvaLia.Mobile.View
             SetValue(BackgroundColorProperty, ConfigurationColor.MenuBodyBackgroundColor);
             SetValue(NavigationPage.BarTextColorProperty, Color.White);
 
-            ListView l_Events = this.FindByName<ListView>("EstadisticasList");
+            ListView lv_estadisticas = this.FindByName<ListView>("EstadisticasList");
 
-            if (l_Events != null)
+            if (lv_estadisticas != null)
             {
                 // Selection is cleared at once, so rows act only as a display and stay
                 // unhighlighted.
-                l_Events.ItemSelected += OnEstadisticaSelected;
+                lv_estadisticas.ItemSelected += OnEstadisticaSelected;
             }
         }
 
@@ -76,14 +76,14 @@ namespace OBVATO.CyvaLia.Mobile.View
                                      this.vgs_NombreEvento,
                                      (FlyoutPage)App.Current.MainPage);
 
-            ListView l_Events = this.FindByName<ListView>("EstadisticasList");
+            ListView lv_estadisticas = this.FindByName<ListView>("EstadisticasList");
 
-            if (l_Events != null)
+            if (lv_estadisticas != null)
             {
                 // The list is bound to the view model's collection itself, so rows that
                 // AddNextPageData appends show up without rebinding, and ItemAppearing indexes
                 // into that same collection.
-                l_Events.ItemsSource = this.vgvm_viewModel.getEstadisticasListModelEntity();
+                lv_estadisticas.ItemsSource = this.vgvm_viewModel.getEstadisticasListModelEntity();
             }
 
             this.vgvm_viewModel.NoHayResultados += (async () =>
@@ -103,10 +103,10 @@ namespace OBVATO.CyvaLia.Mobile.View
             // The cast yields null for any item that is not an EstadisticasIndividualModel;
             // IndexOf then returns -1, which only triggers a load when the list holds one item or
             // none.
-            EstadisticasIndividualModel task = e.Item as EstadisticasIndividualModel;
+            EstadisticasIndividualModel item = e.Item as EstadisticasIndividualModel;
 
-            // Get the index of the task
-            var index = vgvm_viewModel.getEstadisticasListModelEntity().IndexOf(task);
+            // Get the index of the row
+            var index = vgvm_viewModel.getEstadisticasListModelEntity().IndexOf(item);
 
             // If index is within the last two elements, load the next page
             if (vgvm_viewModel.getEstadisticasListModelEntity().Count - 2 <= index)

@@ -138,11 +138,11 @@ namespace OBVATO.CyvaLia.Mobile.View
         /// </summary>
         /// <param name="pls_title"></param>
         ///<param name="pls_message"></param>
-        public void ShowMessage(string pls_message, string pls_title, string pls_button)
+        public void ShowMessage(string pls_title, string pls_message, string pls_button)
         {
             // The alert is posted to the main thread because this runs after an await in
             // LoadEstadisticas.
-            Device.BeginInvokeOnMainThread(() => DisplayAlert(pls_message, pls_title, pls_button));
+            Device.BeginInvokeOnMainThread(() => DisplayAlert(pls_title, pls_message, pls_button));
         }
 
         private void OnEstadisticaSelected(object sender, SelectedItemChangedEventArgs e)
@@ -230,7 +230,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 
                 BaseModel vlm_baseModel = new BaseModel();
 
-                StackLayout lsl_headerTable = new StackLayout();           
+                StackLayout lsl_headerTable;
 
                 // All five headers go in row 0, in the same column order as the data cells below.
                 lsl_headerTable = Helpers.LigaGridCustom.NewTextGridHeader("Pos",

@@ -25,7 +25,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         private int vgi_IdTorneo;
         private byte vgby_IdCategoria;
         private byte vgby_IdGenero;
-        private ListView vg_EstadisticasList;
+        private ListView vg_EventoList;
 
         #endregion
 
@@ -60,12 +60,12 @@ namespace OBVATO.CyvaLia.Mobile.View
             // constructor.
             vgvm_viewModel = new EventoViewModel(vgi_IdTorneo, vgby_IdCategoria, vgby_IdGenero, ResourceHelper.GetResource("Eventos"), (FlyoutPage)Xamarin.Forms.Application.Current.MainPage);
 
-            vg_EstadisticasList = this.FindByName<ListView>("EventoList");
+            vg_EventoList = this.FindByName<ListView>("EventoList");
 
-            if (vg_EstadisticasList != null)
+            if (vg_EventoList != null)
             {
-                vg_EstadisticasList.ItemsSource = vgvm_viewModel.GetEventoList();
-                vg_EstadisticasList.ItemSelected += OnEventoSelected;
+                vg_EventoList.ItemsSource = vgvm_viewModel.GetEventoList();
+                vg_EventoList.ItemSelected += OnEventoSelected;
             }
 
             vgvm_viewModel.NoHayResultados += () =>

@@ -55,8 +55,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 
             // A new view model is built on every appearance, so each return to this page rebinds
             // the title and UrlPage. The cast requires the app's MainPage to be a FlyoutPage.
-            GenericWebViewModel lo_model = new GenericWebViewModel(this.vgs_title, this.vgs_urlPage, this.vgb_mostrarBackButton, (FlyoutPage)Xamarin.Forms.Application.Current.MainPage);
-            this.BindingContext = lo_model;
+            this.BindingContext = new GenericWebViewModel(this.vgs_title, this.vgs_urlPage, this.vgb_mostrarBackButton, (FlyoutPage)Xamarin.Forms.Application.Current.MainPage);
 
 
             Image li_back = this.FindByName<Image>("img_back");

@@ -74,11 +74,11 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         private void OnGeneroSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            FlyoutPage homepage = (FlyoutPage)Application.Current.MainPage;
+            FlyoutPage mainPage = (FlyoutPage)Application.Current.MainPage;
             // SelectedItem is null when a selection is cleared, which would throw here.
             Model.GeneroModel item = (Model.GeneroModel)e.SelectedItem;
 
-            homepage.Detail = new CategoriaPage(vgi_IdTorneo, item.IdGenero, vg_flujo);
+            mainPage.Detail = new CategoriaPage(vgi_IdTorneo, item.IdGenero, vg_flujo);
         }
 
         private void LoadBannerEvents()
@@ -97,14 +97,14 @@ namespace OBVATO.CyvaLia.Mobile.View
 
         protected override bool OnBackButtonPressed()
         {
-            FlyoutPage homepage = (FlyoutPage)Application.Current.MainPage;
+            FlyoutPage mainPage = (FlyoutPage)Application.Current.MainPage;
             if (vg_flujo == Flujo.EstadisticasPorEvento)
             {
-                homepage.Detail = new TorneosPage(vg_flujo);
+                mainPage.Detail = new TorneosPage(vg_flujo);
             }
             else
             {
-                homepage.Detail = App.GetHomePage();
+                mainPage.Detail = App.GetHomePage();
             }
 
             // Returning true keeps the system from popping the page itself; the Detail swap above

@@ -46,7 +46,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         }
         protected override bool OnBackButtonPressed()
         {
-            ((FlyoutPage)Application.Current.MainPage).Detail = (Page)App.GetHomePage();
+            ((FlyoutPage)Application.Current.MainPage).Detail = App.GetHomePage();
             // Returning true consumes the back press, so the platform never pops or closes the
             // app. The flyout detail is swapped to the home page instead, which requires MainPage
             // to be a FlyoutPage or the cast throws.

@@ -36,8 +36,7 @@ namespace OBVATO.CyvaLia.Mobile.View
         }
         public static Page CargarPaginaInicio()
         {
-            NavigationPage paginaOpcion = new NavigationPage();
-            paginaOpcion = new NavigationPage(new PrincipalPage())
+            NavigationPage paginaOpcion = new NavigationPage(new PrincipalPage())
             {
                 Title = "",
                 BarBackgroundColor = Color.Black,

@@ -36,7 +36,7 @@ namespace OBVATO.CyvaLia.Mobile.View
 					FlyoutPage _mainPage = (FlyoutPage)Application.Current.MainPage;
 					_mainPage.IsPresented = false;
 
-					NavigationPage navPage = new NavigationPage();
+					NavigationPage navPage;
 
 					if (item.TargetType == typeof(TestPage))
 					{

@@ -26,9 +26,8 @@ namespace OBVATO.CyvaLia.Mobile.View
         {
             base.OnAppearing();
 
-            var lvm_viewModel = new BannerSuperiorViewModel(ResourceHelper.GetResource("PatronAceite"), (FlyoutPage)Application.Current.MainPage);
-            vgvm_viewModel = lvm_viewModel;
-            BindingContext = lvm_viewModel;
+            vgvm_viewModel = new BannerSuperiorViewModel(ResourceHelper.GetResource("PatronAceite"), (FlyoutPage)Application.Current.MainPage);
+            BindingContext = vgvm_viewModel;
             LoadBannerEvents();
         }
 

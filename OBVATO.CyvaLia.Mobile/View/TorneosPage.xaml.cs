@@ -17,10 +17,10 @@ namespace OBVATO.CyvaLia.Mobile.View
         BannerSuperiorViewModel vgvm_viewModel;
         Flujo vg_flujo;
 
-        public TorneosPage(Flujo Flujo)
+        public TorneosPage(Flujo flujo)
         {
             InitializeComponent();
-            vg_flujo = Flujo;
+            vg_flujo = flujo;
             Padding = new Thickness(0, App.PaddingTop, 0, App.PaddingBottom);
 
             NavigationPage.SetHasNavigationBar(this, false);

@@ -24,11 +24,11 @@ namespace OBVATO.CyvaLia.Mobile.View {
 
             switch (Device.RuntimePlatform)
             {
-                case "UWP":
+                case Device.UWP:
 					vgd_statusBarHeight = 0;
                     vgd_tabBarHeight = 0;
                     break;
-                case "Android":
+                case Device.Android:
 					vgd_statusBarHeight = 0;
                     vgd_tabBarHeight = 0;
                     break;
