@@ -49,7 +49,7 @@ namespace OBVATO.CyvaLia.Mobile
 
             // Flags are set before the first page is built; experimental controls created earlier
             // would not see them.
-            Device.SetFlags(new[] { "RadioButton_Experimental", "CarouselView_EXPERIMENTAL", "Visual_Experimental" });
+            Device.SetFlags(new[] { "RadioButton_Experimental", "CarouselView_Experimental", "Visual_Experimental" });
 
             ShowLoadingScreen();
         }
@@ -182,9 +182,7 @@ namespace OBVATO.CyvaLia.Mobile
             {
                 Preferences.Set("SettingCarouselVisible", cgi_positionCarrusel);
 
-                int ln_posCarousel = Preferences.Get("SettingCarouselVisible", 0);
-
-                return ln_posCarousel;
+                return Preferences.Get("SettingCarouselVisible", 0);
             }
         }
 
@@ -198,9 +196,7 @@ namespace OBVATO.CyvaLia.Mobile
             {
                 Preferences.Set("SettingNoticiasDeportivasCarouselVisible", cgi_positionCarrusel);
 
-                var ln_posCarousel = Preferences.Get("SettingNoticiasDeportivasCarouselVisible", 0);
-
-                return ln_posCarousel;
+                return Preferences.Get("SettingNoticiasDeportivasCarouselVisible", 0);
             }
         }
 

@@ -374,8 +374,7 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
                 if (apiResponse.IsSuccessStatusCode == true)
                 {
                     string rawResult = await apiResponse.Content.ReadAsStringAsync();
-                    var result = JsonConvert.DeserializeObject<ApiResponseModel<TU>>(rawResult);
-                    return result;
+                    return JsonConvert.DeserializeObject<ApiResponseModel<TU>>(rawResult);
 
                 }
                 else
@@ -429,8 +428,7 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
             if (apiResponse.IsSuccessStatusCode == true)
             {
                 string rawResult = await apiResponse.Content.ReadAsStringAsync();
-                var result = JsonConvert.DeserializeObject<ApiResponseModel<T>>(rawResult);
-                return result;
+                return JsonConvert.DeserializeObject<ApiResponseModel<T>>(rawResult);
 
             }
             else
@@ -459,7 +457,7 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
         {
             // A null result means sign-in failed for any reason: a non-200 status, a network error
             // or bad JSON.
-            TokenModel TokenModel = null;
+            TokenModel tokenModel = null;
 
             try
             {
@@ -484,17 +482,17 @@ namespace OBVATO.CyvaLia.Mobile.Helpers
                     // Only 200 counts as success here; any other 2xx status returns null.
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        TokenModel = JsonConvert.DeserializeObject<TokenModel>(response.Content.ReadAsStringAsync().Result);
+                        tokenModel = JsonConvert.DeserializeObject<TokenModel>(response.Content.ReadAsStringAsync().Result);
                     }
 
-                    return TokenModel;
+                    return tokenModel;
                 }
             }
             catch (Exception)
             {
             }
 
-            return TokenModel;
+            return tokenModel;
         }
 
         #endregion Post Token

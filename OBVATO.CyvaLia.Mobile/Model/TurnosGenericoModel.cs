@@ -1,13 +1,14 @@
 using System.Collections.Generic;
+using OBVATO.CyvaLia.Mobile.Enums;
 
 namespace OBVATO.CyvaLia.Mobile.Model
 {
     /// <summary>
-    /// Turnos de un día para un género y una categoría; IdTipoClasificacion 1 es individual.
+    /// Turnos de un día para un género y una categoría.
     /// </summary>
     public class TurnosGenericoModel
     {
-        public byte IdTipoClasificacion { get; set; }
+        public TipoClasificacion IdTipoClasificacion { get; set; }
         public string EventoNombre { get; set; }
         public List<TurnosGenericoDetalleModel> DetalleList { get; set; }
     }

@@ -90,9 +90,9 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                 }
                                 else
                                 {
-                                    foreach (EstadisticasDetalleGenericoModel vol_EventoModel in vol_response.Data)
+                                    foreach (EstadisticasDetalleGenericoModel vol_estadistica in vol_response.Data)
                                     {
-                                        getEstadisticasListModelEntity().Add(vol_EventoModel);
+                                        getEstadisticasListModelEntity().Add(vol_estadistica);
                                     }
                                 }
                             }

@@ -87,9 +87,9 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                 }
                                 else
                                 {
-                                    foreach (EstadisticasIndividualModel vol_EventoModel in vol_response.Data)
+                                    foreach (EstadisticasIndividualModel vol_estadistica in vol_response.Data)
                                     {
-                                        getEstadisticasListModelEntity().Add(vol_EventoModel);
+                                        getEstadisticasListModelEntity().Add(vol_estadistica);
                                     }
                                 }
                             }

@@ -122,13 +122,13 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                                 {
                                     // One group per gender and category row, holding its detail
                                     // rows and titled by GeneroCategoria.
-                                    GroupedEstadisticasLineaAltaModel vGroupedList = new GroupedEstadisticasLineaAltaModel();
+                                    GroupedEstadisticasLineaAltaModel vlo_grupo = new GroupedEstadisticasLineaAltaModel();
                                     vol_estadisticas.DetalleList.ForEach(x =>
                                     {
-                                        vGroupedList.Add(x);
+                                        vlo_grupo.Add(x);
                                     });
-                                    vGroupedList.GeneroCategoria = vol_estadisticas.GeneroCategoria;
-                                    GroupedList.Add(vGroupedList);
+                                    vlo_grupo.GeneroCategoria = vol_estadisticas.GeneroCategoria;
+                                    GroupedList.Add(vlo_grupo);
                                 }
                                 OnPropertyChanged("GroupedList");
                                 FemeninoRegularList = new ObservableCollection<EstadisticasLineaAltaDetalleModel>();

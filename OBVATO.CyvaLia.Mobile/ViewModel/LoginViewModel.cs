@@ -70,8 +70,8 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
         {
             get
             {
-                AssemblyName n = new AssemblyName(typeof(LoginViewModel).GetTypeInfo().Assembly.FullName);
-                return ($"Versión {n.Version.Major}.{n.Version.Minor}.{n.Version.Build}");
+                AssemblyName vlo_name = new AssemblyName(typeof(LoginViewModel).GetTypeInfo().Assembly.FullName);
+                return ($"Versión {vlo_name.Version.Major}.{vlo_name.Version.Minor}.{vlo_name.Version.Build}");
             }
         }
 

@@ -12,7 +12,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
     /// </summary>
     public class MenuViewModel:BaseViewModel
     {
-        const string cgs_MenuModelList = "MenuOptionModelList";
+        const string cgs_MenuOptionModelList = "MenuOptionModelList";
         const string cgs_TituloGrupo = "TituloGrupo";
         private ObservableCollection<MenuModel> _menuOptionModelList;
 
@@ -90,7 +90,7 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
                 _menuOptionModelList = value;
                 // The name passed here must be the property's, "MenuOptionModelList", or bindings
                 // to it get no change notice.
-                OnPropertyChanged(cgs_MenuModelList);
+                OnPropertyChanged(cgs_MenuOptionModelList);
             }
         }
 

@@ -1,3 +1,4 @@
+using OBVATO.CyvaLia.Mobile.Enums;
 using OBVATO.CyvaLia.Mobile.Helpers;
 using OBVATO.CyvaLia.Mobile.Model;
 using OBVATO.CyvaLia.Mobile.View;
@@ -148,15 +149,15 @@ namespace OBVATO.CyvaLia.Mobile.ViewModel
             var webApiProxy = new WebApiManager("Bearer", Settings.SettingsToken);
             // Only the first page with one item is asked for, because only the ranking type of the
             // returned data is read here.
-            var login = await webApiProxy.GetAsync<TurnosGenericoModel>(String.Format("JugadorTurnoAsignacion/ListMobile?Fecha={0}&IdGenero={1}&IdCategoria={2}&pageNumber={3}&itemsPerPage={4}", Fecha, SelectedGenero.IdGenero, SelectedCategoria.IdCategoria, 0, 1));
+            var vol_response = await webApiProxy.GetAsync<TurnosGenericoModel>(String.Format("JugadorTurnoAsignacion/ListMobile?Fecha={0}&IdGenero={1}&IdCategoria={2}&pageNumber={3}&itemsPerPage={4}", Fecha, SelectedGenero.IdGenero, SelectedCategoria.IdCategoria, 0, 1));
             // When the request fails or returns no data, no message is shown and the screen stays
             // as it is.
-            if (login != null && login.StatusCode == HttpStatusCode.OK && login.IsCorrect && login.Data != null)
+            if (vol_response != null && vol_response.StatusCode == HttpStatusCode.OK && vol_response.IsCorrect && vol_response.Data != null)
             {
                 var masterpage = (FlyoutPage)Application.Current.MainPage;
-                // A ranking type of 1 opens the individual schedule; any other value opens the
+                // An individual ranking opens the individual schedule; any other type opens the
                 // team schedule, with the same gender, category and date.
-                if (login.Data.IdTipoClasificacion == 1)
+                if (vol_response.Data.IdTipoClasificacion == TipoClasificacion.Individual)
                 {
                     masterpage.Detail = new TurnoIndividualPage(SelectedGenero.IdGenero, SelectedCategoria.IdCategoria, SelectedDate);
                 }
