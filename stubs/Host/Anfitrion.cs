@@ -16,7 +16,7 @@ namespace OBVATO.CyvaLia.Host
         private static readonly string[] MarcosAjenos = { "System.", "Microsoft.", "Xamarin.Forms.", "OBVATO.CyvaLia.Host.", "Internal.", "Mono." };
 
         private readonly Salida _salida = new Salida();
-        private readonly object _comando = new object();
+        private readonly object _cerrojoComandos = new object();
         private HiloUI _ui;
         private MonitorHttp _http;
         private Renderizador _renderizador;
@@ -74,7 +74,7 @@ namespace OBVATO.CyvaLia.Host
         /// <summary>Runs one command, waits for idle and returns all it printed, ending with the screen.</summary>
         public string Ejecutar(string comando)
         {
-            lock (_comando)
+            lock (_cerrojoComandos)
             {
                 NoDispuesto();
                 if (_tocables == null)
@@ -98,7 +98,7 @@ namespace OBVATO.CyvaLia.Host
         /// <summary>Draws the current screen; what the app printed since the last call comes first.</summary>
         public string Pantalla()
         {
-            lock (_comando)
+            lock (_cerrojoComandos)
             {
                 NoDispuesto();
                 _salida.Write(Dibujar());
@@ -109,7 +109,7 @@ namespace OBVATO.CyvaLia.Host
         /// <summary>Runs an action on the UI thread (then the page life cycle), and waits for idle.</summary>
         public void EnHilo(Action accion)
         {
-            lock (_comando)
+            lock (_cerrojoComandos)
             {
                 NoDispuesto();
                 EnUI(() =>
@@ -384,7 +384,7 @@ namespace OBVATO.CyvaLia.Host
         /// <summary>Stops the UI thread; the app's objects stay as they are.</summary>
         public void Dispose()
         {
-            lock (_comando)
+            lock (_cerrojoComandos)
             {
                 if (_dispuesto)
                     return;

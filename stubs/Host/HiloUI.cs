@@ -223,12 +223,12 @@ namespace OBVATO.CyvaLia.Host
             }
         }
 
-        private void CorrerTemporizador(Temporizador t)
+        private void CorrerTemporizador(Temporizador temporizador)
         {
             bool otraVez = false;
             try
             {
-                otraVez = t.Accion();
+                otraVez = temporizador.Accion();
             }
             finally
             {
@@ -236,9 +236,9 @@ namespace OBVATO.CyvaLia.Host
                 {
                     lock (_cerrojo)
                     {
-                        t.Vence = _reloj.Elapsed + t.Intervalo;
+                        temporizador.Vence = _reloj.Elapsed + temporizador.Intervalo;
                         if (!_detenido)
-                            _temporizadores.Add(t);
+                            _temporizadores.Add(temporizador);
                     }
                 }
             }

@@ -140,14 +140,14 @@ namespace OBVATO.CyvaLia.Host
     {
         public IResourceDictionary GetSystemResources()
         {
-            var d = new ResourceDictionary();
-            d[Device.Styles.TitleStyleKey] = Estilo(24);
-            d[Device.Styles.SubtitleStyleKey] = Estilo(16);
-            d[Device.Styles.BodyStyleKey] = Estilo(16);
-            d[Device.Styles.CaptionStyleKey] = Estilo(12);
-            d[Device.Styles.ListItemTextStyleKey] = Estilo(16);
-            d[Device.Styles.ListItemDetailTextStyleKey] = Estilo(14);
-            return d;
+            var recursos = new ResourceDictionary();
+            recursos[Device.Styles.TitleStyleKey] = Estilo(24);
+            recursos[Device.Styles.SubtitleStyleKey] = Estilo(16);
+            recursos[Device.Styles.BodyStyleKey] = Estilo(16);
+            recursos[Device.Styles.CaptionStyleKey] = Estilo(12);
+            recursos[Device.Styles.ListItemTextStyleKey] = Estilo(16);
+            recursos[Device.Styles.ListItemDetailTextStyleKey] = Estilo(14);
+            return recursos;
         }
 
         private static Style Estilo(double tamano)

@@ -13,31 +13,31 @@ namespace LeagueServer
 
         private static readonly StringComparer Texto = StringComparer.Create(CultureInfo.InvariantCulture, ignoreCase: false);
 
-        private readonly DatosLiga d;
+        private readonly DatosLiga datos;
         private readonly Func<DateTime> hoy;
 
         public ConsultasLiga(DatosLiga datos, Func<DateTime> hoy = null)
         {
-            d = datos;
+            this.datos = datos;
             this.hoy = hoy ?? (() => DateTime.Today);
         }
 
-        // A, B, C -------------------------------------------------------------------------------
+        // Tournaments, genders, categories ------------------------------------------------------
 
         public List<TorneoFila> Torneos() =>
-            d.Torneos.OrderBy(t => t.IdTorneo).Select(t => new TorneoFila { IdTorneo = t.IdTorneo, Nombre = t.Nombre }).ToList();
+            datos.Torneos.OrderBy(t => t.IdTorneo).Select(t => new TorneoFila { IdTorneo = t.IdTorneo, Nombre = t.Nombre }).ToList();
 
         public List<GeneroFila> Generos() =>
-            d.Generos.OrderBy(g => g.IdGenero).Select(g => new GeneroFila { IdGenero = g.IdGenero, Nombre = g.Nombre }).ToList();
+            datos.Generos.OrderBy(g => g.IdGenero).Select(g => new GeneroFila { IdGenero = g.IdGenero, Nombre = g.Nombre }).ToList();
 
         public List<CategoriaFila> Categorias() =>
-            d.Categorias.OrderBy(c => c.IdCategoria).Select(c => new CategoriaFila { IdCategoria = c.IdCategoria, Nombre = c.Nombre }).ToList();
+            datos.Categorias.OrderBy(c => c.IdCategoria).Select(c => new CategoriaFila { IdCategoria = c.IdCategoria, Nombre = c.Nombre }).ToList();
 
-        // D ------------------------------------------------------------------------------------
+        // Events -------------------------------------------------------------------------------
 
         public IEnumerable<EventoFila> Eventos(int idTorneo, int idCategoria, int idGenero, bool porNombre, bool descendente)
         {
-            var eventos = d.Eventos.Where(e => e.IdTorneo == idTorneo && e.IdCategoria == idCategoria && e.IdGenero == idGenero);
+            var eventos = datos.Eventos.Where(e => e.IdTorneo == idTorneo && e.IdCategoria == idCategoria && e.IdGenero == idGenero);
             IOrderedEnumerable<Evento> orden = porNombre
                 ? (descendente ? eventos.OrderByDescending(e => e.Nombre, Texto) : eventos.OrderBy(e => e.Nombre, Texto))
                 : (descendente ? eventos.OrderByDescending(e => e.Orden) : eventos.OrderBy(e => e.Orden));
@@ -50,17 +50,17 @@ namespace LeagueServer
             });
         }
 
-        // E, F ---------------------------------------------------------------------------------
+        // Individual standings -----------------------------------------------------------------
 
         /// <summary>Every player's standing in the event (sums of their games), ranked by total
         /// descending; equal totals share the rank (1, 2, 2, 4). Ascending keeps those ranks.</summary>
         public List<IndividualFila> Individuales(int idEvento, int? idTorneo, bool descendente)
         {
-            if (!d.EventoPorId.TryGetValue(idEvento, out Evento evento) || (idTorneo.HasValue && evento.IdTorneo != idTorneo.Value))
+            if (!datos.EventoPorId.TryGetValue(idEvento, out Evento evento) || (idTorneo.HasValue && evento.IdTorneo != idTorneo.Value))
                 return new List<IndividualFila>();
 
             var filas = Acumulados(idEvento)
-                .Select(a => new { Jugador = d.JugadorPorId[a.Key], a.Value.Total, a.Value.Lineas })
+                .Select(a => new { Jugador = datos.JugadorPorId[a.Key], a.Value.Total, a.Value.Lineas })
                 .OrderByDescending(x => x.Total).ThenBy(x => x.Jugador.NombreCompleto, Texto).ThenBy(x => x.Jugador.IdJugador)
                 .ToList();
             var posiciones = Posiciones(filas.Select(x => x.Total).ToList());
@@ -75,19 +75,19 @@ namespace LeagueServer
             return descendente ? salida : Ascendente(salida, f => f.TotalPuntos, f => f.NombreCompleto);
         }
 
-        // G, H ---------------------------------------------------------------------------------
+        // Pairs and teams ----------------------------------------------------------------------
 
         /// <summary>Pairs or teams of the event ranked by their members' summed pins, each followed by
         /// its members (best first). Returned as one list per group so paging can count groups.</summary>
         public List<List<DetalleGrupoFila>> Grupos(int idEvento, bool descendente)
         {
             var acumulados = Acumulados(idEvento);
-            var grupos = d.Grupos.Where(g => g.IdEvento == idEvento).Select(g =>
+            var grupos = datos.Grupos.Where(g => g.IdEvento == idEvento).Select(g =>
             {
                 var miembros = g.Jugadores.Select(id =>
                 {
                     acumulados.TryGetValue(id, out var a);
-                    return new { Jugador = d.JugadorPorId[id], Total = a.Total, Lineas = a.Lineas };
+                    return new { Jugador = datos.JugadorPorId[id], Total = a.Total, Lineas = a.Lineas };
                 }).OrderByDescending(m => m.Total).ThenBy(m => m.Jugador.NombreCompleto, Texto).ThenBy(m => m.Jugador.IdJugador).ToList();
                 return new
                 {
@@ -125,48 +125,48 @@ namespace LeagueServer
             return descendente ? bloques : Ascendente(bloques, b => b[0].TotalPuntos, b => b[0].Detalle);
         }
 
-        // I ------------------------------------------------------------------------------------
+        // Knockout -----------------------------------------------------------------------------
 
         public List<RondaFila> Eliminacion(int idEvento) =>
-            d.Rondas.Where(r => r.IdEvento == idEvento).OrderBy(r => r.Orden).Select(r => new RondaFila
+            datos.Rondas.Where(r => r.IdEvento == idEvento).OrderBy(r => r.Orden).Select(r => new RondaFila
             {
                 Nombre = r.Nombre,
                 Partidos = r.Partidos.Select(p => new PartidoFila
                 {
                     IdJugadorA = p.IdJugadorA,
                     IdJugadorB = p.IdJugadorB,
-                    NombreCompletoA = d.JugadorPorId[p.IdJugadorA].NombreCompleto,
-                    NombreCompletoB = d.JugadorPorId[p.IdJugadorB].NombreCompleto,
+                    NombreCompletoA = datos.JugadorPorId[p.IdJugadorA].NombreCompleto,
+                    NombreCompletoB = datos.JugadorPorId[p.IdJugadorB].NombreCompleto,
                     IdGanador = Ganador(p),
                     EstadisticasJugadores = p.Sets.Select(s => new SetFila { PuntosA = s[0], PuntosB = s[1] }).ToList(),
                 }).ToList(),
             }).ToList();
 
         /// <summary>More sets won; if equal, more total pins; if still equal or no sets, nobody.</summary>
-        public static int? Ganador(Partido p)
+        public static int? Ganador(Partido partido)
         {
-            int setsA = p.Sets.Count(s => s[0] > s[1]);
-            int setsB = p.Sets.Count(s => s[1] > s[0]);
-            if (setsA != setsB) return setsA > setsB ? p.IdJugadorA : p.IdJugadorB;
-            int pinesA = p.Sets.Sum(s => s[0]);
-            int pinesB = p.Sets.Sum(s => s[1]);
-            if (pinesA != pinesB) return pinesA > pinesB ? p.IdJugadorA : p.IdJugadorB;
+            int setsA = partido.Sets.Count(s => s[0] > s[1]);
+            int setsB = partido.Sets.Count(s => s[1] > s[0]);
+            if (setsA != setsB) return setsA > setsB ? partido.IdJugadorA : partido.IdJugadorB;
+            int pinesA = partido.Sets.Sum(s => s[0]);
+            int pinesB = partido.Sets.Sum(s => s[1]);
+            if (pinesA != pinesB) return pinesA > pinesB ? partido.IdJugadorA : partido.IdJugadorB;
             return null;
         }
 
-        // J ------------------------------------------------------------------------------------
+        // High games ---------------------------------------------------------------------------
 
         /// <summary>One group per gender x category (by IdGenero, then IdCategoria) with the 5 best
         /// single games of the tournament by players of that gender and category.</summary>
         public List<LineaAltaGrupo> LineaAlta(int idTorneo)
         {
-            if (!d.Torneos.Any(t => t.IdTorneo == idTorneo))
+            if (!datos.Torneos.Any(t => t.IdTorneo == idTorneo))
                 return new List<LineaAltaGrupo>();
 
-            var lineas = (from p in d.Puntajes
-                          let e = d.EventoPorId[p.IdEvento]
+            var lineas = (from p in datos.Puntajes
+                          let e = datos.EventoPorId[p.IdEvento]
                           where e.IdTorneo == idTorneo
-                          let j = d.JugadorPorId[p.IdJugador]
+                          let j = datos.JugadorPorId[p.IdJugador]
                           from k in Enumerable.Range(0, p.Lineas.Count)
                           select new
                           {
@@ -177,8 +177,8 @@ namespace LeagueServer
                           }).ToList();
 
             var salida = new List<LineaAltaGrupo>();
-            foreach (Genero g in d.Generos.OrderBy(g => g.IdGenero))
-                foreach (Categoria c in d.Categorias.OrderBy(c => c.IdCategoria))
+            foreach (Genero g in datos.Generos.OrderBy(g => g.IdGenero))
+                foreach (Categoria c in datos.Categorias.OrderBy(c => c.IdCategoria))
                     salida.Add(new LineaAltaGrupo
                     {
                         IdGenero = g.IdGenero,
@@ -199,7 +199,7 @@ namespace LeagueServer
             return salida;
         }
 
-        // K ------------------------------------------------------------------------------------
+        // Turn assignments ---------------------------------------------------------------------
 
         /// <summary>Turns on a date for events of a gender and category. Turns are stored by day of
         /// month and always mean that day of the current month (today's year and month).</summary>
@@ -208,9 +208,9 @@ namespace LeagueServer
             DateTime hoyFecha = hoy();
             int? dia = fecha.Year == hoyFecha.Year && fecha.Month == hoyFecha.Month ? fecha.Day : null;
 
-            var eventos = d.Eventos.Where(e => e.IdGenero == idGenero && e.IdCategoria == idCategoria).ToList();
+            var eventos = datos.Eventos.Where(e => e.IdGenero == idGenero && e.IdCategoria == idCategoria).ToList();
             var idsEventos = eventos.Select(e => e.IdEvento).ToHashSet();
-            var delDia = d.Turnos.Where(t => dia.HasValue && t.Dia == dia.Value && idsEventos.Contains(t.IdEvento)).ToList();
+            var delDia = datos.Turnos.Where(t => dia.HasValue && t.Dia == dia.Value && idsEventos.Contains(t.IdEvento)).ToList();
 
             Evento elegido;
             if (delDia.Count > 0)
@@ -220,7 +220,7 @@ namespace LeagueServer
             }
             else
             {
-                var conTurnos = d.Turnos.Select(t => t.IdEvento).ToHashSet();
+                var conTurnos = datos.Turnos.Select(t => t.IdEvento).ToHashSet();
                 var porTorneo = eventos.OrderBy(e => e.IdTorneo).ThenBy(e => e.Orden).ThenBy(e => e.IdEvento).ToList();
                 elegido = porTorneo.FirstOrDefault(e => conTurnos.Contains(e.IdEvento)) ?? porTorneo.FirstOrDefault();
             }
@@ -231,34 +231,34 @@ namespace LeagueServer
             return (elegido?.IdTipoClasificacion ?? 1, elegido?.Nombre ?? "", filas);
         }
 
-        private IEnumerable<TurnoDetalle> FilasDeTurno(AsignacionTurno t)
+        private IEnumerable<TurnoDetalle> FilasDeTurno(AsignacionTurno asignacion)
         {
-            Evento evento = d.EventoPorId[t.IdEvento];
-            if (t.IdGrupo.HasValue)
+            Evento evento = datos.EventoPorId[asignacion.IdEvento];
+            if (asignacion.IdGrupo.HasValue)
             {
-                Grupo g = d.GrupoPorId[t.IdGrupo.Value];
-                foreach (int id in g.Jugadores)
+                Grupo grupo = datos.GrupoPorId[asignacion.IdGrupo.Value];
+                foreach (int id in grupo.Jugadores)
                 {
-                    Jugador j = d.JugadorPorId[id];
-                    yield return new TurnoDetalle { Campo1 = g.Nombre, Campo2 = j.NombreCompleto, Campo3 = t.Turno ?? "", UrlImagenPais = Bandera(j.Pais) };
+                    Jugador j = datos.JugadorPorId[id];
+                    yield return new TurnoDetalle { Campo1 = grupo.Nombre, Campo2 = j.NombreCompleto, Campo3 = asignacion.Turno ?? "", UrlImagenPais = Bandera(j.Pais) };
                 }
                 yield break;
             }
 
-            Jugador jugador = d.JugadorPorId[t.IdJugador.Value];
+            Jugador jugador = datos.JugadorPorId[asignacion.IdJugador.Value];
             // A single player assigned in a doubles/teams event is shown under their pair/team.
             Grupo suyo = evento.IdTipoClasificacion == 1 ? null
-                : d.Grupos.FirstOrDefault(g => g.IdEvento == evento.IdEvento && g.Jugadores.Contains(jugador.IdJugador));
+                : datos.Grupos.FirstOrDefault(g => g.IdEvento == evento.IdEvento && g.Jugadores.Contains(jugador.IdJugador));
             yield return suyo == null && evento.IdTipoClasificacion == 1
-                ? new TurnoDetalle { Campo1 = jugador.NombreCompleto, Campo2 = "", Campo3 = t.Turno ?? "", UrlImagenPais = Bandera(jugador.Pais) }
-                : new TurnoDetalle { Campo1 = suyo?.Nombre ?? "", Campo2 = jugador.NombreCompleto, Campo3 = t.Turno ?? "", UrlImagenPais = Bandera(jugador.Pais) };
+                ? new TurnoDetalle { Campo1 = jugador.NombreCompleto, Campo2 = "", Campo3 = asignacion.Turno ?? "", UrlImagenPais = Bandera(jugador.Pais) }
+                : new TurnoDetalle { Campo1 = suyo?.Nombre ?? "", Campo2 = jugador.NombreCompleto, Campo3 = asignacion.Turno ?? "", UrlImagenPais = Bandera(jugador.Pais) };
         }
 
         // Helpers ------------------------------------------------------------------------------
 
         /// <summary>Per player of the event: summed pins and number of games.</summary>
         private Dictionary<int, (int Total, int Lineas)> Acumulados(int idEvento) =>
-            d.Puntajes.Where(p => p.IdEvento == idEvento)
+            datos.Puntajes.Where(p => p.IdEvento == idEvento)
                 .GroupBy(p => p.IdJugador)
                 .ToDictionary(g => g.Key, g => (g.Sum(p => p.Lineas.Sum()), g.Sum(p => p.Lineas.Count)));
 
@@ -397,7 +397,7 @@ namespace LeagueServer
     /// <summary>The envelope of every /api success answer.</summary>
     internal sealed class Respuesta<T>
     {
-        public int StatusCode { get; init; } = 200;
+        public int StatusCode { get; init; } = StatusCodes.Status200OK;
         public string Message { get; init; } = "";
         public T Data { get; init; }
         public bool IsCorrect { get; init; } = true;

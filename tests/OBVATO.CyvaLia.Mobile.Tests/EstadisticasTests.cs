@@ -207,7 +207,7 @@ namespace OBVATO.CyvaLia.Mobile.Tests
             var colores = new List<Color>();
             Host.EnHilo(() =>
             {
-                var pagina = (Page)((FlyoutPage)Host.App.MainPage).Detail;
+                var pagina = ((FlyoutPage)Host.App.MainPage).Detail;
                 var vista = pagina.FindByName<ListView>(lista);
                 foreach (var item in vista.ItemsSource)
                 {
